@@ -1,0 +1,38 @@
+// The start program's entry to a run, shared with the tests: resets the engine stand-in, registers
+// the scene builders, and loads the first scene as Unity would at start.
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Game
+{
+    /// <summary>Starts a run at <paramref name="scene"/>; <paramref name="demo"/> starts it as a demo
+    /// build does.</summary>
+    public static void Start(string scene, int? seed = null, bool demo = false)
+    {
+        EngineHost.Reset();
+        if (seed.HasValue) Random.InitState(seed.Value);
+        Scenes.RegisterAll();
+        EngineHost.LoadScene(scene);
+    }
+
+    /// <summary>The live objects with their positions, children indented under their parents.</summary>
+    public static string Screen()
+    {
+        var text = new StringBuilder("[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] Objects in " + EngineHost.ActiveScene + ":");
+        foreach (GameObject go in EngineHost.LiveObjects().Where(g => g.transform.parent == null))
+            Describe(go.transform, 1, text);
+        return text.ToString();
+    }
+
+    static void Describe(Transform t, int depth, StringBuilder text)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        Vector3 p = t.position;
+        text.Append('\n').Append(' ', depth * 2).Append(t.name).Append(" (")
+            .Append(p.x.ToString("0.00", CultureInfo.InvariantCulture)).Append(", ")
+            .Append(p.y.ToString("0.00", CultureInfo.InvariantCulture)).Append(')');
+        foreach (Transform child in t) Describe(child, depth + 1, text);
+    }
+}
