@@ -13,6 +13,8 @@ public static class Game
     {
         EngineHost.Reset();
         if (seed.HasValue) Random.InitState(seed.Value);
+        if (demo) ApplicationSettings.SetDemoBuild();
+        Prefabs.ConfigureLayers();
         Scenes.RegisterAll();
         EngineHost.LoadScene(scene);
     }

@@ -13,6 +13,7 @@ public static class Harness
     public static void Start(string scene, int seed = 1, string prefsFile = null)
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsFile ?? Path.GetTempFileName());
+        Environment.SetEnvironmentVariable("STEAM_LEADERBOARDS_PATH", Path.GetTempFileName());
         EngineHost.Output = null;
         Game.Start(scene, seed);
     }
@@ -28,5 +29,17 @@ public static class Harness
         EngineHost.Step();
         Input.Release(control);
         Run(after);
+    }
+}
+
+public static class TestScene
+{
+    /// <summary>Loads a scene built by <paramref name="build"/> (for the classes that a game scene
+    /// holds), with a fresh engine and empty PlayerPrefs.</summary>
+    public static void Load(System.Action build, string prefsFile = null)
+    {
+        Harness.Start("Menu", prefsFile: prefsFile);
+        EngineHost.RegisterScene("Test", build);
+        EngineHost.LoadScene("Test");
     }
 }

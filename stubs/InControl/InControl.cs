@@ -63,6 +63,7 @@ namespace InControl
         public BindingSourceType BindingSourceType { get; }
 
         internal bool IsHeld => UnityEngine.Input.IsHeld(control);
+        internal bool WasHeld => UnityEngine.Input.WasHeld(control);
 
         public bool Equals(BindingSource other) => other != null && other.control == control;
         public override bool Equals(object obj) => Equals(obj as BindingSource);
@@ -81,8 +82,6 @@ namespace InControl
         readonly List<BindingSource> defaults = new List<BindingSource>();
         readonly PlayerActionSet owner;
         BindingSource replacing;
-        int lastFrame = -1;
-        bool isPressed, wasPressed;
         static readonly List<PlayerAction> listening = new List<PlayerAction>();
         static readonly HashSet<BindingSource> heldBefore = new HashSet<BindingSource>();
         static int listenFrame = -1;
@@ -119,22 +118,11 @@ namespace InControl
             bindings.AddRange(loaded);
         }
 
-        void Refresh()
-        {
-            ListenTick();
-            int frame = UnityEngine.Time.frameCount;
-            if (frame == lastFrame) return;
-            lastFrame = frame;
-            bool now = bindings.Any(b => b.IsHeld);
-            wasPressed = now && !isPressed;
-            isPressed = now;
-        }
-
         /// <summary>Held on this frame, by any of its bindings.</summary>
-        public bool IsPressed { get { Refresh(); return isPressed; } }
+        public bool IsPressed => bindings.Any(b => b.IsHeld);
 
-        /// <summary>Went down on this frame.</summary>
-        public bool WasPressed { get { Refresh(); return wasPressed; } }
+        /// <summary>Went down on this frame: held now by a binding, and by none on the frame before.</summary>
+        public bool WasPressed => IsPressed && !bindings.Any(b => b.WasHeld);
 
         public float Value => IsPressed ? 1f : 0f;
 

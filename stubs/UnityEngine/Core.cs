@@ -208,6 +208,9 @@ namespace UnityEngine
         /// <summary>Whether a key or pad control is held this frame.</summary>
         public static bool IsHeld(string control) => held.Contains(control);
 
+        /// <summary>Whether a key or pad control was held on the frame before.</summary>
+        public static bool WasHeld(string control) => previous.Contains(control);
+
         public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
         public static bool GetKeyDown(KeyCode key) => held.Contains(key.ToString()) && !previous.Contains(key.ToString());
         public static bool GetKeyUp(KeyCode key) => !held.Contains(key.ToString()) && previous.Contains(key.ToString());

@@ -48,11 +48,14 @@ namespace UnityEngine
         /// <summary>Every live scene object, roots and children, in creation order.</summary>
         public static IReadOnlyList<GameObject> LiveObjects() => SceneObjects().ToList();
 
-        internal static void Added(Component c)
+        internal static void Added(Component c) => Spawned(new[] { c });
+
+        /// <summary>New components get Awake now, or once the scene being loaded is built.</summary>
+        internal static void Spawned(IList<Component> components)
         {
-            if (!c.gameObject.InScene) return;
-            if (loadingComponents != null) loadingComponents.Add(c);
-            else Awaken(new[] { c });
+            if (components.Count == 0 || !components[0].gameObject.InScene) return;
+            if (loadingComponents != null) loadingComponents.AddRange(components);
+            else Awaken(components);
         }
 
         /// <summary>Awake then OnEnable for components whose object is active, as a new or newly
@@ -218,6 +221,7 @@ namespace UnityEngine
             behaviours.Clear();
             pendingDestroys.Clear();
             pendingStarts.Clear();
+            prefabs.Clear();
             pendingScene = null;
             fixedAccumulator = 0;
             QuitRequested = false;

@@ -106,7 +106,7 @@ namespace UnityEngine
                 t.position = source.transform.position;
                 t.rotation = source.transform.rotation;
             }
-            EngineHost.Awaken(created);
+            EngineHost.Spawned(created);
             return original is GameObject ? (T)(Object)copy : (T)map[original];
         }
 
@@ -126,6 +126,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 var clone = (Component)Activator.CreateInstance(c.GetType(), true);
+                if (c is Behaviour b) ((Behaviour)clone).enabledValue = b.enabled;
                 copy.Attach(clone);
                 map[c] = clone;
                 created.Add(clone);

@@ -1,0 +1,118 @@
+// Helpers for building prefabs and scene objects in code: the project's layers and their collision
+// matrix (as the project settings hold them), blank placeholder art, blank sounds, and bodies.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+    public const int PlayerLayer = 8;
+    public const int PlayerBulletLayer = 9;
+    public const int EnemyLayer = 10;
+    public const int EnemyBulletLayer = 11;
+    public const int PickupLayer = 12;
+    public const int BackgroundLayer = 13;
+
+    /// <summary>The layers and which of them never touch (the project's physics settings).</summary>
+    public static void ConfigureLayers()
+    {
+        Physics2D.layerNames[PlayerLayer] = "Player";
+        Physics2D.layerNames[PlayerBulletLayer] = "PlayerBullet";
+        Physics2D.layerNames[EnemyLayer] = "Enemy";
+        Physics2D.layerNames[EnemyBulletLayer] = "EnemyBullet";
+        Physics2D.layerNames[PickupLayer] = "Pickup";
+        Physics2D.layerNames[BackgroundLayer] = "Background";
+        for (int layer = 0; layer < 32; layer++)
+            Physics2D.IgnoreLayerCollision(BackgroundLayer, layer);
+        foreach (int layer in new[] { PlayerLayer, PlayerBulletLayer, EnemyBulletLayer, PickupLayer })
+            Physics2D.IgnoreLayerCollision(PlayerBulletLayer, layer);
+        foreach (int layer in new[] { EnemyLayer, EnemyBulletLayer, PickupLayer })
+            Physics2D.IgnoreLayerCollision(EnemyBulletLayer, layer);
+        foreach (int layer in new[] { EnemyLayer, PickupLayer })
+            Physics2D.IgnoreLayerCollision(PickupLayer, layer);
+        Physics2D.IgnoreLayerCollision(EnemyLayer, EnemyLayer);
+    }
+
+    /// <summary>An object of a prefab (or, outside a prefab build, of the scene).</summary>
+    public static GameObject Object(string name, Transform parent = null, float x = 0f, float y = 0f, string tag = null, int layer = 0)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        if (tag != null) go.tag = tag;
+        go.layer = layer;
+        return go;
+    }
+
+    /// <summary>A blank placeholder sprite, with the flash colour its material holds.</summary>
+    public static SpriteRenderer Sprite(GameObject go, Color? flashColor = null)
+    {
+        var sr = go.AddComponent<SpriteRenderer>();
+        sr.sprite = UnityEngine.Sprite.Blank(go.name);
+        sr.sharedMaterial = new Material("Sprite-Flash");
+        sr.sharedMaterial.SetColor("_FlashColor", flashColor ?? Color.white);
+        return sr;
+    }
+
+    /// <summary>A blank sound of the given length that plays when asked.</summary>
+    public static AudioSource Sound(GameObject go, string name, float length = 0.5f, bool loop = false)
+    {
+        var source = go.AddComponent<AudioSource>();
+        source.clip = AudioClip.Blank(name, length);
+        source.playOnAwake = false;
+        source.loop = loop;
+        return source;
+    }
+
+    /// <summary>A body without gravity, kinematic or not.</summary>
+    public static Rigidbody2D Body(GameObject go, bool kinematic = false)
+    {
+        var rb = go.AddComponent<Rigidbody2D>();
+        rb.gravityScale = 0f;
+        rb.isKinematic = kinematic;
+        return rb;
+    }
+
+    public static CircleCollider2D Circle(GameObject go, float radius, bool trigger = false)
+    {
+        var circle = go.AddComponent<CircleCollider2D>();
+        circle.radius = radius;
+        circle.isTrigger = trigger;
+        return circle;
+    }
+
+    public static BoxCollider2D Box(GameObject go, float width, float height, bool trigger = false)
+    {
+        var box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = trigger;
+        return box;
+    }
+
+    /// <summary>A sprite that plays once and goes (explosions, trails).</summary>
+    public static GameObject OneOff(string name, float lifetime) => EngineHost.Prefab(name, () =>
+    {
+        GameObject go = Object(name, layer: BackgroundLayer);
+        Sprite(go);
+        go.AddComponent<OneOffSprite>().lifetime = lifetime;
+        return go;
+    });
+
+    /// <summary>Places a prefab in the scene being built, under the prefab's own name, as a scene
+    /// file holds it.</summary>
+    public static GameObject Place(GameObject prefab, float x = 0f, float y = 0f, Transform parent = null)
+    {
+        GameObject placed = UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0f), Quaternion.identity);
+        placed.name = prefab.name;
+        if (parent != null) placed.transform.SetParent(parent, true);
+        return placed;
+    }
+
+    /// <summary>The scene's main camera, with its screen shake.</summary>
+    public static GameObject MainCamera()
+    {
+        GameObject camera = Object("Main Camera", tag: "MainCamera");
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.AddComponent<Camera>().orthographicSize = 1.3f;
+        camera.AddComponent<ScreenShake>();
+        return camera;
+    }
+}

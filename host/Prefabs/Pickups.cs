@@ -1,0 +1,28 @@
+// The pickups: the small energy pixel (a parent holding the GenericPickup, whose own child carries
+// the coloured sprite) with its trail.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+    public static GameObject SmallEnergyPickup => EngineHost.Prefab("SmallEnergyPickup", () =>
+    {
+        GameObject parent = Object("SmallEnergyPickup", layer: PickupLayer);
+        GameObject pixel = Object("Pixel", parent.transform, layer: PickupLayer);
+        Sprite(pixel);
+        Body(pixel, true);
+        Box(pixel, 0.06f, 0.06f, true);
+        pixel.AddComponent<Animator>();
+        Sound(pixel, "Pick up", 0.3f);
+        Sprite(Object("Glow", pixel.transform, layer: PickupLayer));
+        var pickup = pixel.AddComponent<GenericPickup>();
+        pickup.autoMoveTowardsPlayer = true;
+        pickup.floatSpeed = 1.5f;
+        pickup.willDespawn = true;
+        pickup.despawnTime = 8f;
+        pickup.trail = OneOff("PixelTrail", 0.3f);
+        pickup.grey = new Color(0.7f, 0.7f, 0.7f);
+        pickup.red = new Color(1f, 0.2f, 0.2f);
+        pickup.green = new Color(0.2f, 1f, 0.3f);
+        return parent;
+    });
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Starts the easy waves.
+/// </summary>
+public class WaveServiceEasy : WaveService
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Starts the hard waves.
+/// </summary>
+public class WaveServiceHard : WaveService
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Starts the medium waves.
+/// </summary>
+public class WaveServiceMedium : WaveService
+{
+}
