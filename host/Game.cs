@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Game
 {
@@ -35,6 +36,9 @@ public static class Game
         text.Append('\n').Append(' ', depth * 2).Append(t.name).Append(" (")
             .Append(p.x.ToString("0.00", CultureInfo.InvariantCulture)).Append(", ")
             .Append(p.y.ToString("0.00", CultureInfo.InvariantCulture)).Append(')');
+        Text label = t.GetComponent<Text>();
+        if (label != null && label.enabled && label.color.a > 0f && label.text.Length > 0)
+            text.Append(" \"").Append(label.text).Append('"');
         foreach (Transform child in t) Describe(child, depth + 1, text);
     }
 }

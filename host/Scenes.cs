@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 [AttributeUsage(AttributeTargets.Method)]
 public sealed class SceneAttribute : Attribute
@@ -28,6 +29,14 @@ public static partial class Scenes
         if (parent != null) go.transform.SetParent(parent, false);
         go.transform.localPosition = new Vector3(x, y, 0f);
         return go;
+    }
+
+    /// <summary>A new UI text.</summary>
+    public static Text MakeText(string name, Transform parent = null, string text = "")
+    {
+        var label = MakeUI(name, parent).AddComponent<Text>();
+        label.text = text;
+        return label;
     }
 
     /// <summary>A new UI object (with a RectTransform).</summary>

@@ -38,8 +38,7 @@ public static class TestScene
     /// holds), with a fresh engine and empty PlayerPrefs.</summary>
     public static void Load(System.Action build, string prefsFile = null)
     {
-        Harness.Start("Menu", prefsFile: prefsFile);
         EngineHost.RegisterScene("Test", build);
-        EngineHost.LoadScene("Test");
+        Harness.Start("Test", prefsFile: prefsFile);
     }
 }
