@@ -1,0 +1,9 @@
+// The bosses that BossManager brings, one field each (each boss's prefab family has its own file).
+using UnityEngine;
+
+public static partial class Prefabs
+{
+    public static void Bosses(BossManager manager)
+    {
+    }
+}
