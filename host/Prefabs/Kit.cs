@@ -87,6 +87,17 @@ public static partial class Prefabs
         return box;
     }
 
+    /// <summary>An enemy bullet: its script on a sprite with a body and a round collider, on the
+    /// enemy-bullet layer.</summary>
+    public static T Bullet<T>(GameObject go, float radius, bool trigger = false) where T : Component
+    {
+        go.layer = EnemyBulletLayer;
+        Sprite(go);
+        Body(go);
+        Circle(go, radius, trigger);
+        return go.AddComponent<T>();
+    }
+
     /// <summary>A sprite that plays once and goes (explosions, trails).</summary>
     public static GameObject OneOff(string name, float lifetime) => EngineHost.Prefab(name, () =>
     {
