@@ -32,6 +32,15 @@ public class TitleText : MonoBehaviour
         titleFadeWait = wait;
     }
 
+    /// <summary>
+    /// SendMessage("SetTitleFadeWait", 0f) binds the constant zero to SendMessage's options and
+    /// sends no value, so it arrives here: no wait.
+    /// </summary>
+    public void SetTitleFadeWait()
+    {
+        SetTitleFadeWait(0f);
+    }
+
     public void StartFadeIn()
     {
         StartCoroutine("FadeIn");
