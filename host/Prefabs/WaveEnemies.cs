@@ -25,4 +25,13 @@ public static partial class Prefabs
         bat.score = 100f;
         return go;
     });
+
+    /// <summary>A passive blob (the tutorial's "bloop").</summary>
+    public static GameObject Pod => EngineHost.Prefab("Pod", () =>
+    {
+        GameObject go = Object("Pod");
+        Circle(go, 0.12f);
+        Enemy<Pod>(go, new Color(0.6f, 0.3f, 0.9f));
+        return go;
+    });
 }
