@@ -20,7 +20,8 @@ public static class Game
         EngineHost.LoadScene(scene);
     }
 
-    /// <summary>The live objects with their positions, children indented under their parents.</summary>
+    /// <summary>The live objects with their positions, children indented under their parents, with
+    /// what texts say and how full gauges are.</summary>
     public static string Screen()
     {
         var text = new StringBuilder("[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] Objects in " + EngineHost.ActiveScene + ":");
@@ -39,6 +40,9 @@ public static class Game
         Text label = t.GetComponent<Text>();
         if (label != null && label.enabled && label.color.a > 0f && label.text.Length > 0)
             text.Append(" \"").Append(label.text).Append('"');
+        Image gauge = t.GetComponent<Image>();
+        if (gauge != null && gauge.enabled)
+            text.Append(" fill ").Append(gauge.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         foreach (Transform child in t) Describe(child, depth + 1, text);
     }
 }
