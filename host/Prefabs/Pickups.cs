@@ -1,5 +1,6 @@
 // The pickups: the small energy pixel (a parent holding the GenericPickup, whose own child carries
-// the coloured sprite) with its trail.
+// the coloured sprite) with its trail, and the floating pickups that level scenes place: energy,
+// fire rate and double shot.
 using UnityEngine;
 
 public static partial class Prefabs
@@ -25,4 +26,34 @@ public static partial class Prefabs
         pickup.green = new Color(0.2f, 1f, 0.3f);
         return parent;
     });
+
+    public static GameObject EnergyPickup => EngineHost.Prefab("EnergyPickup", () =>
+    {
+        GameObject go = FloatingPickup("EnergyPickup");
+        Sound(go, "Energy up", 0.6f);
+        go.AddComponent<EnergyPickup>();
+        return go;
+    });
+
+    public static GameObject FireRate => EngineHost.Prefab("FireRate", () =>
+    {
+        GameObject go = FloatingPickup("FireRate");
+        go.AddComponent<FireRate>().isObject = true;
+        return go;
+    });
+
+    public static GameObject DoubleShot => EngineHost.Prefab("DoubleShot", () =>
+    {
+        GameObject go = FloatingPickup("DoubleShot");
+        go.AddComponent<DoubleShot>().isObject = true;
+        return go;
+    });
+
+    static GameObject FloatingPickup(string name)
+    {
+        GameObject go = Object(name, layer: PickupLayer);
+        Sprite(go);
+        Circle(go, 0.08f, true);
+        return go;
+    }
 }
