@@ -34,8 +34,12 @@ public class TutorialTests
     public void TheNineSectionsRunInOrderThenEndlessModeLoads()
     {
         Player ship = StartTutorial();
-        Harness.Run(9.1f);
+        Harness.Run(0.1f);
+        Transform planet = Object.FindObjectOfType<Planet>().transform;
+        float planetY = planet.position.y;
+        Harness.Run(9f);
         Assert.Equal("Move using the analog stick.", Said());
+        Assert.True(planet.position.y < planetY);
         Assert.NotNull(GameObject.Find("Joystick(Clone)"));
         Harness.Run(5f);
         Assert.StartsWith("While moving, press the warp button", Said());
