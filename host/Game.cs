@@ -20,10 +20,12 @@ public static class Game
         EngineHost.LoadScene(scene);
     }
 
-    /// <summary>The live objects with their positions, children indented under their parents.</summary>
+    /// <summary>The live objects with their positions, children indented under their parents, and
+    /// the window's size and mode.</summary>
     public static string Screen()
     {
-        var text = new StringBuilder("[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] Objects in " + EngineHost.ActiveScene + ":");
+        var text = new StringBuilder("[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] Objects in " + EngineHost.ActiveScene
+            + " (" + UnityEngine.Screen.width + " x " + UnityEngine.Screen.height + (UnityEngine.Screen.fullScreen ? ", fullscreen" : ", windowed") + "):");
         foreach (GameObject go in EngineHost.LiveObjects().Where(g => g.transform.parent == null))
             Describe(go.transform, 1, text);
         return text.ToString();
@@ -39,6 +41,9 @@ public static class Game
         Text label = t.GetComponent<Text>();
         if (label != null && label.enabled && label.color.a > 0f && label.text.Length > 0)
             text.Append(" \"").Append(label.text).Append('"');
+        Image image = t.GetComponent<Image>();
+        if (image != null && (!image.enabled || image.color.a <= 0f))
+            text.Append(" (hidden)");
         foreach (Transform child in t) Describe(child, depth + 1, text);
     }
 }
