@@ -105,6 +105,7 @@ namespace UnityEngine
 
         static void Set(string key, char kind, string value)
         {
+            if (Values.TryGetValue(key, out var old) && old == (kind, value)) return;
             Values[key] = (kind, value);
             Save();
         }
