@@ -21,10 +21,11 @@ public static class Game
     }
 
     /// <summary>The live objects with their positions, children indented under their parents, with
-    /// what texts say and how full gauges are.</summary>
+    /// what texts say and how full gauges are, and the window's size and mode.</summary>
     public static string Screen()
     {
-        var text = new StringBuilder("[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] Objects in " + EngineHost.ActiveScene + ":");
+        var text = new StringBuilder("[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] Objects in " + EngineHost.ActiveScene
+            + " (" + UnityEngine.Screen.width + " x " + UnityEngine.Screen.height + (UnityEngine.Screen.fullScreen ? ", fullscreen" : ", windowed") + "):");
         foreach (GameObject go in EngineHost.LiveObjects().Where(g => g.transform.parent == null))
             Describe(go.transform, 1, text);
         return text.ToString();
@@ -40,9 +41,11 @@ public static class Game
         Text label = t.GetComponent<Text>();
         if (label != null && label.enabled && label.color.a > 0f && label.text.Length > 0)
             text.Append(" \"").Append(label.text).Append('"');
-        Image gauge = t.GetComponent<Image>();
-        if (gauge != null && gauge.enabled)
-            text.Append(" fill ").Append(gauge.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+        Image image = t.GetComponent<Image>();
+        if (image != null && (!image.enabled || image.color.a <= 0f))
+            text.Append(" (hidden)");
+        else if (image != null)
+            text.Append(" fill ").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         foreach (Transform child in t) Describe(child, depth + 1, text);
     }
 }
