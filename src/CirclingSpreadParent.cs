@@ -41,6 +41,8 @@ public class CirclingSpreadParent : MonoBehaviour
         foreach (CirclingSpread spread in spreads)
         {
             spread.SetDistance(distance);
+            // Spread evenly around the orbit by i, so the bullets do not all start at angle 0.
+            spread.SetOriginAngle(i * 2f * Mathf.PI / spreads.Length);
 
             ++i;
         }

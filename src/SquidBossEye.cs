@@ -111,8 +111,8 @@ public class SquidBossEye : Enemy {
                 animator.SetTrigger("isBlinking");
                 yield return new WaitForSeconds(UnityEngine.Random.Range(0.25f, 1f));
             }
-            // Upper bound is excluded, so n is 1 to 3 and case 4 is never used.
-            int n = UnityEngine.Random.Range(1, 4);
+            // Upper bound 5 is excluded, so n is 1 to 4: right, left, up or down.
+            int n = UnityEngine.Random.Range(1, 5);
             switch (n) {
                 case 1:
                     HandleLook("lookRight", true);
