@@ -29,7 +29,7 @@ namespace UnityEngine
         internal GameObject(string name, Type transformType, bool clone)
         {
             this.name = name;
-            isPrefab = !clone && EngineHost.BuildingPrefab;
+            isPrefab = EngineHost.BuildingPrefab;
             Attach(transformType == typeof(RectTransform) ? new RectTransform() : new Transform());
             EngineHost.Register(this);
         }
