@@ -329,6 +329,8 @@ namespace UnityEngine
     {
         public List<Keyframe> keyList = new List<Keyframe>();
 
+        public AnimationCurve() { }
+
         public AnimationCurve(params Keyframe[] keys) { keyList.AddRange(keys); }
 
         public Keyframe[] keys => keyList.ToArray();
