@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,8 +10,14 @@ public class EndlessModeTests
         Harness.Start("Final Endless Mode");
         EndlessMode endless = Object.FindObjectOfType<EndlessMode>();
         if (waves.Length > 0) endless.waves = waves;
+        // Only the bat waves, whose enemies go at once when killed, so that the steps show.
+        endless.GetComponent<WaveServiceEasy>().waves = Only(Prefabs.EasyWaves, "Bat Pair");
+        endless.GetComponent<WaveServiceMedium>().waves = Only(Prefabs.MediumWaves, "Bat Row");
+        endless.GetComponent<WaveServiceHard>().waves = Only(Prefabs.HardWaves, "Bat Swarm");
         return endless;
     }
+
+    static List<GameObject> Only(List<GameObject> waves, string name) => waves.FindAll(w => w.name == name);
 
     static void KillEnemies()
     {
