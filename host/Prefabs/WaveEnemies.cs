@@ -27,7 +27,7 @@ public static partial class Prefabs
         return go;
     });
 
-    /// <summary>The tutorial's and the easy waves' bloop: it only takes hits.</summary>
+    /// <summary>A passive blob (the tutorial's "bloop").</summary>
     public static GameObject Pod => EngineHost.Prefab("Pod", () =>
     {
         GameObject go = Object("Pod");
