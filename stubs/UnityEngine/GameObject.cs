@@ -18,18 +18,18 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, null, false) { }
+        public GameObject(string name) : this(name, (Type)null) { }
 
-        public GameObject(string name, params Type[] components) : this(name, components.FirstOrDefault(c => c == typeof(RectTransform)), false)
+        public GameObject(string name, params Type[] components) : this(name, components.FirstOrDefault(c => c == typeof(RectTransform)))
         {
             foreach (Type type in components)
                 if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
         }
 
-        internal GameObject(string name, Type transformType, bool clone)
+        internal GameObject(string name, Type transformType)
         {
             this.name = name;
-            isPrefab = !clone && EngineHost.BuildingPrefab;
+            isPrefab = EngineHost.BuildingPrefab;
             Attach(transformType == typeof(RectTransform) ? new RectTransform() : new Transform());
             EngineHost.Register(this);
         }

@@ -112,7 +112,7 @@ namespace UnityEngine
 
         static GameObject CopyHierarchy(GameObject source, Dictionary<Object, Object> map, List<Component> created)
         {
-            var copy = new GameObject(source.name, source.transform is RectTransform ? typeof(RectTransform) : null, true);
+            var copy = new GameObject(source.name, source.transform is RectTransform ? typeof(RectTransform) : null);
             map[source] = copy;
             copy.tag = source.tag;
             copy.layer = source.layer;
