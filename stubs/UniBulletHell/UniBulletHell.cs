@@ -118,9 +118,12 @@ public class UbhSinWaveBulletNwayShot : UbhBaseShot
     }
 }
 
-/// <summary>A straight line of bullets aimed at a target when fired.</summary>
+/// <summary>A straight line of bullets aimed at a target when fired: by default the object
+/// tagged "Player", found at each shot.</summary>
 public class UbhLinearLockOnShot : UbhBaseShot
 {
+    public bool m_setTargetFromTag = true;
+    public string m_targetTagName = "Player";
     public Transform m_targetTransform;
     public float m_betweenDelay = 0.1f;
 
@@ -131,6 +134,7 @@ public class UbhLinearLockOnShot : UbhBaseShot
 
     IEnumerator ShotLine()
     {
+        if (m_setTargetFromTag) m_targetTransform = GameObject.FindGameObjectWithTag(m_targetTagName)?.transform;
         Vector3 to = m_targetTransform != null ? m_targetTransform.position - transform.position : Vector3.down;
         float angle = Mathf.Atan2(to.y, to.x) * Mathf.Rad2Deg - 90f;
         for (int i = 0; i < m_bulletNum; i++)
