@@ -138,7 +138,7 @@ namespace UnityEngine
     }
 
     /// <summary>Copies what Unity serialises from one component to its clone, re-pointing
-    /// references inside the cloned hierarchy.</summary>
+    /// references inside the cloned hierarchy (also the targets of UnityEvent calls).</summary>
     static class Serialization
     {
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -182,6 +182,8 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                case Delegate d when d.Target is Object target && map.TryGetValue(target, out Object mappedTarget):
+                    return Delegate.CreateDelegate(d.GetType(), mappedTarget, d.Method);
                 case string s: return s;
                 case Array array:
                     var newArray = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
