@@ -1,5 +1,5 @@
 // The enemies' bullets and what they shoot or leave behind: trails, spores, eggs, the circling
-// spread, the enemy laser.
+// spread, the big spread, the enemy laser.
 using UnityEngine;
 
 public static partial class Prefabs
@@ -26,14 +26,30 @@ public static partial class Prefabs
     /// <summary>Falls straight down the screen (or, told a point, weaves towards it), with a trail.</summary>
     public static GameObject Spread => EngineHost.Prefab("Spread", () =>
     {
-        GameObject go = Object("Spread");
+        Spread spread = SpreadBullet("Spread");
+        spread.useAfterSpread = true;
+        spread.afterSpread = AfterSpread;
+        spread.afterSpreadColor = new Color(1f, 0.4f, 0.4f);
+        return spread.gameObject;
+    });
+
+    /// <summary>A Spread as every Spread prefab has it: a sprite with particles, 1.2 units a second.</summary>
+    static Spread SpreadBullet(string name)
+    {
+        GameObject go = Object(name);
         go.AddComponent<Animator>();
         ParticleChild(go);
         var spread = Bullet<Spread>(go, 0.025f);
         spread.speed = 60f;
-        spread.useAfterSpread = true;
-        spread.afterSpread = AfterSpread;
-        spread.afterSpreadColor = new Color(1f, 0.4f, 0.4f);
+        return spread;
+    }
+
+    /// <summary>A big bullet pushed once down its own down (the way it is turned), until it hits
+    /// something.</summary>
+    public static GameObject BigSpread => EngineHost.Prefab("BigSpread", () =>
+    {
+        GameObject go = Object("BigSpread");
+        Bullet<BigSpread>(go, 0.05f).speed = 60f;
         return go;
     });
 
