@@ -7,5 +7,6 @@ public static partial class Prefabs
     {
         manager.calamaro = SquidBoss;
         manager.gojin = LaughingDevil;
+        manager.fel = Fel;
     }
 }
