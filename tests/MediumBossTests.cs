@@ -135,10 +135,12 @@ public class MediumBossTests
     [Fact]
     public void FelSwitchesToItsLegsAtTwoHundredAndFiftyAndDies()
     {
-        Fel fel = StartBossWave<Fel>(m => m.fel, 3);
+        Fel fel = StartBossWave<Fel>(m => m.fel, 7);
         Assert.False(fel.GetComponent<Collider2D>().enabled);
         RunUntil(() => fel.GetComponent<Collider2D>().enabled, 20f);
         Assert.Equal(150, UnityEngine.Object.FindObjectsOfType<Wisp>().Length);
+        // The scythe attack: each scythe spins up once it has faded in, and is thrown.
+        RunUntil(() => UnityEngine.Object.FindObjectsOfType<FelsScythe>().Any(s => s.GetComponent<Rigidbody2D>().velocity != Vector2.zero), 10f);
         AssertShotsHurt(fel, 500f, 3f);
 
         fel.Damage(fel.health - 250f);
