@@ -98,6 +98,47 @@ public static partial class Prefabs
         return go.AddComponent<T>();
     }
 
+    /// <summary>A shot controller that runs once per StartShotRoutine: the volleys, each firing
+    /// the given shots together, with the time between volleys.</summary>
+    public static UbhShotCtrl ShotCtrl(GameObject go, int volleys, float between, params UbhBaseShot[] shots)
+    {
+        var ctrl = go.AddComponent<UbhShotCtrl>();
+        ctrl.m_loop = false;
+        for (int v = 0; v < volleys; v++)
+            for (int i = 0; i < shots.Length; i++)
+                ctrl.m_shotList.Add(new UbhShotInfo { m_shotObj = shots[i], m_afterDelay = i == shots.Length - 1 ? between : 0f });
+        return ctrl;
+    }
+
+    /// <summary>An n-way fan around a centre angle (degrees from up, 180 = down); with a wave
+    /// speed its bullets weave.</summary>
+    public static UbhSinWaveBulletNwayShot Fan(GameObject go, GameObject bullet, int count, float speed, float centerAngle, float betweenAngle, float waveSpeed = 0f)
+    {
+        var fan = Shot<UbhSinWaveBulletNwayShot>(go, bullet, count, speed);
+        fan.m_centerAngle = centerAngle;
+        fan.m_betweenAngle = betweenAngle;
+        fan.m_waveSpeed = waveSpeed;
+        return fan;
+    }
+
+    /// <summary>Bullets at random angles within a range around a centre angle.</summary>
+    public static UbhRandomShot Scatter(GameObject go, GameObject bullet, int count, float speed, float centerAngle, float range)
+    {
+        var scatter = Shot<UbhRandomShot>(go, bullet, count, speed);
+        scatter.m_randomCenterAngle = centerAngle;
+        scatter.m_randomRangeSize = range;
+        return scatter;
+    }
+
+    static T Shot<T>(GameObject go, GameObject bullet, int count, float speed) where T : UbhBaseShot
+    {
+        var shot = go.AddComponent<T>();
+        shot.m_bulletPrefab = bullet;
+        shot.m_bulletNum = count;
+        shot.m_bulletSpeed = speed;
+        return shot;
+    }
+
     /// <summary>A sprite that plays once and goes (explosions, trails).</summary>
     public static GameObject OneOff(string name, float lifetime) => EngineHost.Prefab(name, () =>
     {
