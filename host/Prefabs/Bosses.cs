@@ -6,5 +6,6 @@ public static partial class Prefabs
     public static void Bosses(BossManager manager)
     {
         manager.ogre = Ogre;
+        manager.vaktern = Vaktern;
     }
 }
