@@ -5,6 +5,7 @@ public static partial class Prefabs
 {
     public static void Bosses(BossManager manager)
     {
+        manager.buddy = BullFrog;
         manager.ogre = Ogre;
         manager.vaktern = Vaktern;
     }
