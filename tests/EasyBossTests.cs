@@ -63,7 +63,7 @@ public class EasyBossTests
         OgreHand[] hands = Object.FindObjectsOfType<OgreHand>();
         Assert.Equal(2, hands.Length);
         Harness.Run(3f);
-        HurtsTheShip("Ogre Bullet");
+        HurtsTheShip("UBHSpread");
         Harness.Run(7f);
         Assert.True(hands.All(h => h.GetComponent<Animator>().GetBool("isSqueezing")));
         Hit(ogre, 50f);
@@ -93,7 +93,7 @@ public class EasyBossTests
         Assert.Equal(4, EngineHost.LiveObjects().Count(o => o.name == "Explosion Shot(Clone)"));
         Harness.Run(3.5f);
         Assert.True(shield.GetComponent<CircleCollider2D>().enabled);
-        HurtsTheShip("Vaktern Bullet");
+        HurtsTheShip("UBHSpread");
         Harness.Run(3f);
         Assert.InRange(Mathf.Abs(eye.transform.position.x), 0.5f, 1f);
         Harness.Run(4.5f);
@@ -115,7 +115,7 @@ public class EasyBossTests
         Assert.Equal(0.8f, Bar, 0.01f);
         Harness.Run(2.5f);
         Assert.True(eyes[0].iris.GetComponent<Animator>().GetBool("isSpinning"));
-        HurtsTheShip("BullFrog Bullet");
+        HurtsTheShip("UBHSpread");
         eyes[0].SendMessage("Damage", 70f);
         eyes[1].SendMessage("Damage", 50f);
         Harness.Run(10.5f);

@@ -5,8 +5,6 @@ using UnityEngine;
 
 public static partial class Prefabs
 {
-    public static GameObject BullFrogBullet => EngineHost.Prefab("BullFrog Bullet", () => Bullet<UBHSpread>(Object("BullFrog Bullet"), 0.03f).gameObject);
-
     public static GameObject BullFrog => EngineHost.Prefab("BullFrog", () =>
     {
         GameObject go = Object("BullFrog");
@@ -32,7 +30,7 @@ public static partial class Prefabs
             frown.AddComponent<Animator>();
             phase2.frown = frown.AddComponent<BullFrogFrown>();
             // Nothing starts the frown's shot, so it starts itself and loops until the frown fades.
-            phase2.frown.shotController = ShotCtrl(frown, 1, 2.5f, Fan(frown, BullFrogBullet, 5, 1f, 180f, 20f, 2f));
+            phase2.frown.shotController = ShotCtrl(frown, 1, 2.5f, Fan(frown, UBHSpread, 5, 1f, 180f, 20f, 2f));
             phase2.frown.shotController.m_loop = true;
             phase2.frown.shotController.m_startOnAwake = true;
             phase2.frown.shotController.m_startOnAwakeDelay = 3f;
@@ -61,6 +59,6 @@ public static partial class Prefabs
         eye.iris = iris.AddComponent<Iris>();
         eye.iris.originTransform = go.transform;
         eye.iris.reach = 0.05f;
-        eye.iris.irisRandomAimingShot = ShotCtrl(iris, 8, 0.25f, Scatter(iris, BullFrogBullet, 3, 1.2f, 180f, 100f));
+        eye.iris.irisRandomAimingShot = ShotCtrl(iris, 8, 0.25f, Scatter(iris, UBHSpread, 3, 1.2f, 180f, 100f));
     }
 }

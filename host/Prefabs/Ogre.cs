@@ -4,8 +4,6 @@ using UnityEngine;
 
 public static partial class Prefabs
 {
-    public static GameObject OgreBullet => EngineHost.Prefab("Ogre Bullet", () => Bullet<UBHSpread>(Object("Ogre Bullet"), 0.03f).gameObject);
-
     public static GameObject Ogre => EngineHost.Prefab("Ogre", () =>
     {
         GameObject go = Object("Ogre");
@@ -24,11 +22,11 @@ public static partial class Prefabs
         ogre.ogreHandRight = OgreHand(false);
 
         GameObject fan = Object("Yell Fan", go.transform, 0f, -0.2f);
-        ogre.shotControllerOne = ShotCtrl(fan, 6, 0.8f, Fan(fan, OgreBullet, 9, 1.1f, 180f, 14f, 3f));
+        ogre.shotControllerOne = ShotCtrl(fan, 6, 0.8f, Fan(fan, UBHSpread, 9, 1.1f, 180f, 14f, 3f));
         GameObject rain = Object("Yell Rain", go.transform, 0f, -0.2f);
-        ogre.shotControllerTwo = ShotCtrl(rain, 12, 0.5f, Scatter(rain, OgreBullet, 4, 1f, 180f, 160f));
+        ogre.shotControllerTwo = ShotCtrl(rain, 12, 0.5f, Scatter(rain, UBHSpread, 4, 1f, 180f, 160f));
         GameObject ring = Object("Yell Ring", go.transform, 0f, -0.2f);
-        ogre.shotControllerThree = ShotCtrl(ring, 4, 1.2f, Fan(ring, OgreBullet, 18, 0.9f, 180f, 20f));
+        ogre.shotControllerThree = ShotCtrl(ring, 4, 1.2f, Fan(ring, UBHSpread, 18, 0.9f, 180f, 20f));
         return go;
     });
 
@@ -43,9 +41,9 @@ public static partial class Prefabs
         hand.dropRate = 60f;
         hand.score = 300f;
         hand.explosions = Explosions;
-        hand.shotControllerOne = ShotCtrl(go, 10, 1f, Scatter(go, OgreBullet, 3, 1f, 180f, 40f));
-        hand.shotControllerTwo = ShotCtrl(go, 1, 0.2f, Fan(go, OgreBullet, 3, 1.6f, left ? 90f : 270f, 8f));
-        hand.shotControllerThree = ShotCtrl(go, 5, 0.6f, Fan(go, OgreBullet, 12, 0.8f, 180f, 30f, 2f));
+        hand.shotControllerOne = ShotCtrl(go, 10, 1f, Scatter(go, UBHSpread, 3, 1f, 180f, 40f));
+        hand.shotControllerTwo = ShotCtrl(go, 1, 0.2f, Fan(go, UBHSpread, 3, 1.6f, left ? 90f : 270f, 8f));
+        hand.shotControllerThree = ShotCtrl(go, 5, 0.6f, Fan(go, UBHSpread, 12, 0.8f, 180f, 30f, 2f));
         return go;
     });
 }

@@ -28,27 +28,12 @@ public static partial class Prefabs
         return go;
     });
 
-    /// <summary>An enemy bullet of the bullet-hell library, hurting the ship with UBHSpread.</summary>
-    public static GameObject UbhBullet => EngineHost.Prefab("UbhBullet", () =>
-    {
-        GameObject go = Object("UbhBullet");
-        Bullet<UBHSpread>(go, 0.03f);
-        return go;
-    });
-
     /// <summary>The tutorial's bullet curtain: a random fan down the screen from above.</summary>
     public static UbhShotCtrl TutorialShotController(float x, float y)
     {
         GameObject go = Object("ShotController1", x: x, y: y);
-        var controller = go.AddComponent<UbhShotCtrl>();
+        UbhShotCtrl controller = ShotCtrl(go, 1, 0.5f, Scatter(Object("RandomShot", go.transform), UBHSpread, 3, 1f, 180f, 100f));
         controller.m_loop = true;
-        var shot = Object("RandomShot", go.transform).AddComponent<UbhRandomShot>();
-        shot.m_bulletPrefab = UbhBullet;
-        shot.m_bulletNum = 3;
-        shot.m_bulletSpeed = 1f;
-        shot.m_randomCenterAngle = 180f;
-        shot.m_randomRangeSize = 100f;
-        controller.m_shotList.Add(new UbhShotInfo { m_shotObj = shot, m_afterDelay = 0.5f });
         return controller;
     }
 }

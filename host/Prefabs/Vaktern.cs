@@ -6,8 +6,6 @@ using UnityEngine;
 
 public static partial class Prefabs
 {
-    public static GameObject VakternBullet => EngineHost.Prefab("Vaktern Bullet", () => Bullet<UBHSpread>(Object("Vaktern Bullet"), 0.03f).gameObject);
-
     /// <summary>What a dying orb fires at the ship: it flies along its own right axis.</summary>
     public static GameObject VakternOrbBullet => EngineHost.Prefab("Vaktern Orb Bullet", () =>
     {
@@ -21,7 +19,7 @@ public static partial class Prefabs
         GameObject go = Object("Explosion Shot", layer: EnemyBulletLayer);
         Sprite(go);
         var explosionShot = go.AddComponent<ExplosionShot>();
-        explosionShot.UbhSinWaveBulletNwayShot = Fan(go, VakternBullet, 5, 0.9f, 0f, 12f, 4f);
+        explosionShot.UbhSinWaveBulletNwayShot = Fan(go, UBHSpread, 5, 0.9f, 0f, 12f, 4f);
         ShotCtrl(go, 2, 0.3f, explosionShot.UbhSinWaveBulletNwayShot);
         return go;
     });
@@ -77,11 +75,11 @@ public static partial class Prefabs
         eye.bodyParticles2 = Particles("Body Particles Moving");
 
         GameObject form1 = Object("Form 1 Shot", go.transform);
-        eye.form1ShotCtrl = ShotCtrl(form1, 2, 0.6f, Fan(form1, VakternBullet, 16, 0.8f, 180f, 22.5f));
+        eye.form1ShotCtrl = ShotCtrl(form1, 2, 0.6f, Fan(form1, UBHSpread, 16, 0.8f, 180f, 22.5f));
         GameObject form2 = Object("Form 2 Shot", go.transform);
-        eye.form2ShotCtrl = ShotCtrl(form2, 1, 0.5f, Scatter(form2, VakternBullet, 10, 1f, 180f, 360f));
+        eye.form2ShotCtrl = ShotCtrl(form2, 1, 0.5f, Scatter(form2, UBHSpread, 10, 1f, 180f, 360f));
         GameObject form3 = Object("Form 3 Shot", go.transform);
-        eye.form3ShotCtrl = ShotCtrl(form3, 3, 0.4f, Fan(form3, VakternBullet, 7, 1.1f, 180f, 18f, 3f));
+        eye.form3ShotCtrl = ShotCtrl(form3, 3, 0.4f, Fan(form3, UBHSpread, 7, 1.1f, 180f, 18f, 3f));
 
         eye.explosionShotObj = ExplosionShot;
         eye.explosionShotSpawnLocations = new List<Vector2> { new(-0.8f, 0.1f), new(-0.45f, 0.45f), new(0.45f, 0.45f), new(0.8f, 0.1f) };
