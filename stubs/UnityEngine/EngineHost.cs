@@ -41,7 +41,10 @@ namespace UnityEngine
 
         // ---- Objects and lifecycle ----
 
-        internal static void Register(GameObject go) => objects.Add(go);
+        internal static void Register(GameObject go)
+        {
+            if (!go.isPrefab) objects.Add(go);
+        }
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => o.InScene);
 

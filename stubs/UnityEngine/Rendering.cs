@@ -113,9 +113,18 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float aspect = 16f / 9f;
 
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
-        public static Camera main =>
-            GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        static Camera mainCamera;
+
+        /// <summary>The first enabled camera tagged MainCamera (kept while it stays so).</summary>
+        public static Camera main
+        {
+            get
+            {
+                if (mainCamera == null || !mainCamera.isActiveAndEnabled || !mainCamera.CompareTag("MainCamera"))
+                    mainCamera = GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+                return mainCamera;
+            }
+        }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
