@@ -17,7 +17,7 @@ public class CydrillChild : MonoBehaviour {
     }
 
     private void OnTriggerEnter2D(Collider2D collision) {
-        if (null != collision.gameObject.transform && collision.gameObject.transform.parent.name.Contains("Cydrill")) {
+        if (null != collision.gameObject.transform.parent && collision.gameObject.transform.parent.name.Contains("Cydrill")) {
             collision.gameObject.transform.parent.SendMessage("Damage", 10f);
             // Damage goes to the parent, which owns health and death.
             gameObject.transform.parent.SendMessage("Damage", 10f);

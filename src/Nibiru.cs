@@ -38,18 +38,18 @@ public class Nibiru : Enemy
         maxHealth = health;
         sr = GetComponent<SpriteRenderer>();
 
-        // Levels 1 to 3 each get one shield parented to the boss, offset by the prefab's own
-        // position. Other levels get none.
+        // Levels 1 to 3 each get their own shield parented to the boss, offset by the prefab's
+        // own position. Other levels get none.
         switch (GameVarsObject.Level)
         {
             case 1:
                 Instantiate(shield1, transform.position + shield1.transform.position, Quaternion.identity, transform);
                 break;
             case 2:
-                Instantiate(shield1, transform.position + shield1.transform.position, Quaternion.identity, transform);
+                Instantiate(shield2, transform.position + shield2.transform.position, Quaternion.identity, transform);
                 break;
             case 3:
-                Instantiate(shield1, transform.position + shield1.transform.position, Quaternion.identity, transform);
+                Instantiate(shield3, transform.position + shield3.transform.position, Quaternion.identity, transform);
                 break;
         }
 
