@@ -37,8 +37,9 @@ public static class Game
             .Append(p.x.ToString("0.00", CultureInfo.InvariantCulture)).Append(", ")
             .Append(p.y.ToString("0.00", CultureInfo.InvariantCulture)).Append(')');
         Text label = t.GetComponent<Text>();
-        if (label != null && label.enabled && label.color.a > 0f && label.text.Length > 0)
-            text.Append(" \"").Append(label.text).Append('"');
+        string shown = label != null && label.enabled && label.color.a > 0f ? label.text : t.GetComponent<TextMesh>()?.text;
+        if (!string.IsNullOrEmpty(shown))
+            text.Append(" \"").Append(shown).Append('"');
         foreach (Transform child in t) Describe(child, depth + 1, text);
     }
 }

@@ -10,6 +10,9 @@ public static partial class Prefabs
     public const int EnemyBulletLayer = 11;
     public const int PickupLayer = 12;
     public const int BackgroundLayer = 13;
+    // Enemies that heal (Nibiru and its shields), apart from the others so that a HealingWard's
+    // mask finds only them.
+    public const int ShieldLayer = 14;
 
     /// <summary>The layers and which of them never touch (the project's physics settings).</summary>
     public static void ConfigureLayers()
@@ -20,15 +23,20 @@ public static partial class Prefabs
         Physics2D.layerNames[EnemyBulletLayer] = "EnemyBullet";
         Physics2D.layerNames[PickupLayer] = "Pickup";
         Physics2D.layerNames[BackgroundLayer] = "Background";
+        Physics2D.layerNames[ShieldLayer] = "Shield";
         for (int layer = 0; layer < 32; layer++)
             Physics2D.IgnoreLayerCollision(BackgroundLayer, layer);
         foreach (int layer in new[] { PlayerLayer, PlayerBulletLayer, EnemyBulletLayer, PickupLayer })
             Physics2D.IgnoreLayerCollision(PlayerBulletLayer, layer);
-        foreach (int layer in new[] { EnemyLayer, EnemyBulletLayer, PickupLayer })
+        foreach (int layer in new[] { EnemyLayer, ShieldLayer, EnemyBulletLayer, PickupLayer })
             Physics2D.IgnoreLayerCollision(EnemyBulletLayer, layer);
-        foreach (int layer in new[] { EnemyLayer, PickupLayer })
+        foreach (int layer in new[] { EnemyLayer, ShieldLayer, PickupLayer })
             Physics2D.IgnoreLayerCollision(PickupLayer, layer);
-        Physics2D.IgnoreLayerCollision(EnemyLayer, EnemyLayer);
+        foreach (int layer in new[] { EnemyLayer, ShieldLayer })
+        {
+            Physics2D.IgnoreLayerCollision(EnemyLayer, layer);
+            Physics2D.IgnoreLayerCollision(ShieldLayer, layer);
+        }
     }
 
     /// <summary>An object of a prefab (or, outside a prefab build, of the scene).</summary>

@@ -6,8 +6,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>Builds the play scene's shared objects and returns the placed ship.</summary>
-    public static Player PlayScene()
+    /// <summary>Builds the play scene's shared objects and returns the placed ship; the older arcade
+    /// mode keeps its score in GameVarsObject instead of a PlayerScore.</summary>
+    public static Player PlayScene(bool playerScore = true)
     {
         GameObject camera = Prefabs.MainCamera();
         camera.AddComponent<RippleEffect>().enabled = false;
@@ -16,9 +17,11 @@ public static partial class Scenes
         Player player = Prefabs.Place(Prefabs.Ship, 0f, -1.031f).GetComponent<Player>();
 
         GameObject canvas = MakeUI("Canvas");
-        GameObject score = MakeUI("Score", canvas.transform);
-        var playerScore = score.AddComponent<PlayerScore>();
-        playerScore.scoreText = score.AddComponent<Text>();
+        if (playerScore)
+        {
+            GameObject score = MakeUI("Score", canvas.transform);
+            score.AddComponent<PlayerScore>().scoreText = score.AddComponent<Text>();
+        }
         Prefabs.ShipGauges(player, canvas.transform);
 
         GameObject healthBar = MakeUI("BossHealthBar", canvas.transform);
