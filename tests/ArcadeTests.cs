@@ -17,7 +17,6 @@ public class ArcadeTests
     public void ScoreWithLivesLeftLoadsTheGame()
     {
         Harness.Start("Menu");
-        if (!EngineHost.HasScene("Game")) EngineHost.RegisterScene("Game", () => { });
         Harness.Press("Return");
         Assert.Equal("Score", EngineHost.ActiveScene);
         Harness.Run(4.5f);

@@ -1,0 +1,146 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ArcadeLevelTests
+{
+    static void Kill(string name)
+    {
+        foreach (GameObject go in EngineHost.LiveObjects().Where(g => g.name == name).ToList())
+            go.SendMessage("Damage", 999f);
+    }
+
+    static void StartWithTitle(string scene)
+    {
+        Harness.Start(scene);
+        if (!EngineHost.HasScene("Title")) EngineHost.RegisterScene("Title", () => { });
+    }
+
+    [Fact]
+    public void TheStageScoresInGameVarsObjectAndTheShipsDeathCostsALife()
+    {
+        Harness.Start("Menu");
+        Harness.Press("Space");
+        Harness.Run(5.5f);
+        Assert.Equal("Game", EngineHost.ActiveScene);
+        Assert.Null(Object.FindObjectOfType<PlayerScore>());
+        int lives = GameVarsObject.Lives;
+
+        Harness.Run(4f);
+        Kill("SpaceBug(Clone)");
+        Harness.Run(0.5f);
+        Assert.True(GameVarsObject.Score > 0);
+        GameObject.Find("Player").SendMessage("Damage");
+        Harness.Run(0.1f);
+        Assert.Equal("Score", EngineHost.ActiveScene);
+        Assert.Equal(lives - 1, GameVarsObject.Lives);
+        Assert.Equal(GameVarsObject.Score.ToString(), Object.FindObjectOfType<Score>().GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void WhenNoCyclopsIsLeftTheSquidsCome()
+    {
+        Harness.Start("Game");
+        Harness.Run(0.1f);
+        Assert.Equal(3, Object.FindObjectsOfType<Cyclops1>().Length);
+        Assert.Null(GameObject.Find("Squid(Clone)"));
+        Kill("Cyclops1(Clone)");
+        Kill("Cyclops2(Clone)");
+        Harness.Run(0.5f);
+        Assert.NotNull(GameObject.Find("Squid(Clone)"));
+    }
+
+    [Fact]
+    public void NibiruHoldsItsLevelsShieldAndItsDeathMovesTheLevelOn()
+    {
+        for (int level = 1; level <= 3; level++)
+        {
+            GameVarsObject.Level = level;
+            Harness.Start("Game");
+            Harness.Run(0.1f);
+            Transform shield = GameObject.Find("Nibiru").transform.Find("Shield" + level + "(Clone)");
+            Assert.Equal(1 + 2 * level, shield.GetComponentsInChildren<Block>().Length);
+            Kill("Nibiru");
+            Harness.Run(0.1f);
+            Assert.Null(GameObject.Find("Nibiru"));
+            Assert.Equal(level % 3 + 1, GameVarsObject.Level);
+        }
+    }
+
+    [Fact]
+    public void LowOrbitTeachesTheWarpDashAndTheEyesThenShowsItsTitle()
+    {
+        Harness.Start("LowOrbit");
+        Harness.Run(4.1f);
+        Assert.NotNull(GameObject.Find("WarpDashTutorial(Clone)"));
+        Harness.Run(1f);
+        Assert.Null(GameObject.Find("YellowEye(Clone)"));
+
+        Input.Press("UpArrow");
+        Harness.Press("C", 1.5f);
+        Input.Release("UpArrow");
+        Assert.Null(GameObject.Find("WarpDashTutorial(Clone)"));
+        Assert.NotNull(GameObject.Find("SquareButton(Clone)"));
+        Kill("YellowEye(Clone)");
+        Harness.Run(2f);
+        Assert.Equal(3, Object.FindObjectsOfType<Eye>().Length);
+        Assert.NotNull(GameObject.Find("CircleButton(Clone)"));
+        Kill("YellowEye(Clone)");
+        Harness.Run(2.5f);
+        Assert.Contains(EngineHost.Log, line => line.EndsWith("\"Low Orbit\""));
+    }
+
+    [Fact]
+    public void StarFieldSpawnsItsSunsAndEnemiesAtTheirTimesAndADrillHitsTheShip()
+    {
+        StartWithTitle("StarField");
+        Harness.Run(1.1f);
+        Assert.NotNull(GameObject.Find("SmallSun(Clone)"));
+        Assert.NotNull(GameObject.Find("Cyclops1(Clone)"));
+        Assert.NotNull(GameObject.Find("Cyclops2(Clone)"));
+        Harness.Run(4f);
+        Assert.NotNull(GameObject.Find("CaterpillarLeft(Clone)"));
+        Assert.NotNull(GameObject.Find("CaterpillarRight(Clone)"));
+        Harness.Run(1f);
+        Assert.NotNull(GameObject.Find("BigSun(Clone)"));
+
+        Player player = Object.FindObjectOfType<Player>();
+        int lives = player.lives;
+        Harness.Run(1.9f);
+        Assert.Equal(lives - 1, player.lives);
+        Assert.Equal(0, EngineHost.ExceptionCount);
+        Harness.Run(1.1f);
+        Assert.NotNull(GameObject.Find("Drill Formation(Clone)"));
+    }
+
+    [Fact]
+    public void TheSquidHeartsDeathLoadsTheTitle()
+    {
+        StartWithTitle("SquidHeart");
+        Harness.Run(6f);
+        Kill("SquidHeart");
+        Harness.Run(3f);
+        Assert.NotNull(GameObject.Find("Gib(Clone)"));
+        Harness.Run(2f);
+        Assert.Equal("Title", EngineHost.ActiveScene);
+    }
+
+    [Fact]
+    public void TheTestZoneCountsTheShipsHitsAndEscapeQuits()
+    {
+        Harness.Start("TestZone");
+        Input.Press("Z");
+        Harness.Run(1f);
+        Input.Release("Z");
+        Harness.Run(1f);
+        var calculator = Object.FindObjectOfType<DamageCalculator>();
+        Assert.True(calculator.hitsTaken >= 5);
+        Assert.Equal(calculator.hitsTaken.ToString(), calculator.hitsMesh.text);
+        Assert.Equal(calculator.hitsTaken.ToString(), calculator.damageMesh.text);
+
+        Harness.Press("Escape");
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Contains(EngineHost.Log, line => line.EndsWith("] Quit"));
+    }
+}
