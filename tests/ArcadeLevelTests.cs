@@ -69,6 +69,23 @@ public class ArcadeLevelTests
     }
 
     [Fact]
+    public void AHealersWardHealsNibiruAndItsShield()
+    {
+        Harness.Start("Game");
+        Harness.Run(0.1f);
+        var nibiru = Object.FindObjectOfType<Nibiru>();
+        nibiru.speed = 0f;
+        Block block = nibiru.GetComponentInChildren<Block>();
+        nibiru.Damage(10f);
+        block.Damage(5f);
+        Object.Instantiate(nibiru.healer, nibiru.transform.position + new Vector3(0f, -0.2f, 0f), Quaternion.identity);
+        Harness.Run(0.6f);
+        Assert.Equal(20f, nibiru.health);
+        Assert.Equal(5f, block.health);
+        Assert.False(block.GetComponent<BoxCollider2D>().isTrigger);
+    }
+
+    [Fact]
     public void LowOrbitTeachesTheWarpDashAndTheEyesThenShowsItsTitle()
     {
         Harness.Start("LowOrbit");
