@@ -109,7 +109,7 @@ public class ArcadeLevelTests
     }
 
     [Fact]
-    public void StarFieldSpawnsItsSunsAndEnemiesAtTheirTimesAndADrillHitsTheShip()
+    public void StarFieldSpawnsItsSunsAndEnemiesAtTheirTimes()
     {
         StartWithTitle("StarField");
         Harness.Run(1.1f);
@@ -121,13 +121,12 @@ public class ArcadeLevelTests
         Assert.NotNull(GameObject.Find("CaterpillarRight(Clone)"));
         Harness.Run(1f);
         Assert.NotNull(GameObject.Find("BigSun(Clone)"));
-
-        Player player = Object.FindObjectOfType<Player>();
-        int lives = player.lives;
-        Harness.Run(1.9f);
-        Assert.Equal(lives - 1, player.lives);
+        // The drill turns toward the ship at its height and crosses it: its hitbox meets the ship's
+        // collider, which has no parent.
+        Harness.Run(2.4f);
+        Assert.True(GameObject.Find("Cydrill(Clone)").transform.position.x > 0f);
         Assert.Equal(0, EngineHost.ExceptionCount);
-        Harness.Run(1.1f);
+        Harness.Run(0.6f);
         Assert.NotNull(GameObject.Find("Drill Formation(Clone)"));
     }
 

@@ -10,9 +10,9 @@ public static partial class Prefabs
     static readonly Color Orange = new Color(1f, 0.6f, 0.1f);
 
     /// <summary>An enemy's object, tagged "Enemy", with its sprite and animator.</summary>
-    public static GameObject EnemyObject(string name, Color flashColor, Transform parent = null, float x = 0f, float y = 0f, int layer = EnemyLayer)
+    public static GameObject EnemyObject(string name, Color flashColor, Transform parent = null, float x = 0f, float y = 0f)
     {
-        GameObject go = Object(name, parent, x, y, "Enemy", layer);
+        GameObject go = Object(name, parent, x, y, "Enemy", EnemyLayer);
         Sprite(go, flashColor);
         go.AddComponent<Animator>();
         return go;
