@@ -1,5 +1,5 @@
 // "TestZone": the ship, a DamageCalculator dummy counting the hits and damage of its shots on two
-// text meshes, and a bobbing HeadShotTarget; Escape quits.
+// text meshes, and a HeadShotTarget bobbing up the screen from its foot; Escape quits.
 using UnityEngine;
 
 public static partial class Scenes
@@ -16,7 +16,7 @@ public static partial class Scenes
         calculator.hitsMesh = Make("Hits", dummy.transform, -0.3f, 0.25f).AddComponent<TextMesh>();
         calculator.damageMesh = Make("Damage", dummy.transform, 0.3f, 0.25f).AddComponent<TextMesh>();
 
-        GameObject target = Make("HeadShotTarget", null, 1.2f, 0.5f);
+        GameObject target = Make("HeadShotTarget", null, 1.2f, -1.2f);
         Prefabs.Sprite(target);
         target.AddComponent<HeadShotTarget>();
     }
