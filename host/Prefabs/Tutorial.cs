@@ -11,7 +11,7 @@ public static partial class Prefabs
     public static GameObject CircleButtonUI => Picture("CircleButton");
     public static GameObject SquareButtonUI => Picture("SquareButton");
 
-    static GameObject Picture(string name) => EngineHost.Prefab(name, () =>
+    public static GameObject Picture(string name) => EngineHost.Prefab(name, () =>
     {
         GameObject go = Object(name);
         Sprite(go);
