@@ -74,7 +74,7 @@ public class Caterpillar : Enemy
     IEnumerator Shoot()
     {
         yield return new WaitForSeconds(2);
-        while (!isDead || player != null)
+        while (!isDead && player != null)
         {
             bool readyToFire = true;
             // No shots while x is outside plus or minus 1.8.
