@@ -5,11 +5,13 @@ using UnityEngine.UI;
 
 public static partial class Prefabs
 {
-    public static GameObject Laser => EngineHost.Prefab("Laser", () => Shot("Laser", 200f, 1f, 0.03f));
+    public static GameObject Laser => EngineHost.Prefab("Laser", () => Shot<Laser>("Laser", 200f, 1f, 0.03f));
 
-    public static GameObject ChargeLaser => EngineHost.Prefab("ChargeLaser", () => Shot("ChargeLaser", 150f, 10f, 0.08f));
+    public static GameObject ChargeLaser => EngineHost.Prefab("ChargeLaser", () => Shot<Laser>("ChargeLaser", 150f, 10f, 0.08f));
 
-    static GameObject Shot(string name, float speed, float damage, float radius)
+    /// <summary>A shot like the ship's, carrying <typeparamref name="T"/> (the ship's Laser, or a
+    /// player-style shot that an enemy throws).</summary>
+    static GameObject Shot<T>(string name, float speed, float damage, float radius) where T : Laser
     {
         GameObject go = Object(name, layer: PlayerBulletLayer);
         Sprite(go);
@@ -17,7 +19,7 @@ public static partial class Prefabs
         Circle(go, radius, true);
         go.AddComponent<Animator>();
         Sound(go, name + " hit", 0.2f);
-        var laser = go.AddComponent<Laser>();
+        var laser = go.AddComponent<T>();
         laser.speed = speed;
         laser.damage = damage;
         return go;
