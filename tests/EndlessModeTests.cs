@@ -14,6 +14,8 @@ public class EndlessModeTests
         endless.GetComponent<WaveServiceEasy>().waves = Only(Prefabs.EasyWaves, "Bat Pair");
         endless.GetComponent<WaveServiceMedium>().waves = Only(Prefabs.MediumWaves, "Bat Row");
         endless.GetComponent<WaveServiceHard>().waves = Only(Prefabs.HardWaves, "Bat Swarm");
+        // No random encounter between the steps (EncounterTests brings them).
+        endless.GetComponentInChildren<RandomEncounterManager>().encounterChance = 0f;
         return endless;
     }
 
