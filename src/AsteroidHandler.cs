@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// An asteroid field: asteroids fall from above the screen for a while, then the handler removes
-/// itself (what waits on the field, such as a slime capsule, carries on once it is gone).
+/// itself. A slime ball let out of a capsule waits for that to fight, and the field's object (the
+/// encounter endless mode waits on) lasts until the ball is gone too.
 /// </summary>
 public class AsteroidHandler : MonoBehaviour
 {
@@ -27,6 +28,16 @@ public class AsteroidHandler : MonoBehaviour
             Instantiate(asteroids[Random.Range(0, asteroids.Length)], new Vector3(Random.Range(-spawnWidth, spawnWidth), spawnHeight, 0f), Quaternion.identity);
             yield return new WaitForSeconds(Random.Range(minSpawnWait, maxSpawnWait));
         }
-        Destroy(gameObject);
+        SlimeBall slimeBall = FindObjectOfType<SlimeBall>();
+        if (slimeBall)
+        {
+            // The field's object goes with the ball, as its child.
+            transform.SetParent(slimeBall.transform, true);
+            Destroy(this);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
     }
 }
