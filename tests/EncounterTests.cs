@@ -15,7 +15,7 @@ public class EncounterTests
         var manager = endless.GetComponentInChildren<RandomEncounterManager>();
         manager.encounters = manager.encounters.FindAll(e => e.name == name);
         manager.encounterChance = 100f;
-        Ship.lives = 9;
+        Ship.lives = 9; // the hits the fights count never end the run
         Harness.Run(4f);
         foreach (GameObject bat in GameObject.FindGameObjectsWithTag("Enemy"))
             bat.SendMessage("Damage", 999f);
