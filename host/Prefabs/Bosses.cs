@@ -5,6 +5,9 @@ public static partial class Prefabs
 {
     public static void Bosses(BossManager manager)
     {
+        manager.buddy = BullFrog;
+        manager.ogre = Ogre;
+        manager.vaktern = Vaktern;
         manager.calamaro = SquidBoss;
         manager.gojin = LaughingDevil;
         manager.fel = Fel;

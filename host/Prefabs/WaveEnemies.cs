@@ -8,13 +8,18 @@ public static partial class Prefabs
     /// flash colour, an animator, and the pixel it drops.</summary>
     public static T Enemy<T>(GameObject go, Color flashColor) where T : Enemy
     {
+        MarkEnemy(go, flashColor);
+        var enemy = go.AddComponent<T>();
+        enemy.smallEnergyPickup = SmallEnergyPickup;
+        return enemy;
+    }
+
+    static void MarkEnemy(GameObject go, Color flashColor)
+    {
         go.tag = "Enemy";
         go.layer = EnemyLayer;
         Sprite(go, flashColor);
         go.AddComponent<Animator>();
-        var enemy = go.AddComponent<T>();
-        enemy.smallEnergyPickup = SmallEnergyPickup;
-        return enemy;
     }
 
     public static GameObject Bat => EngineHost.Prefab("Bat", () =>
