@@ -5,15 +5,16 @@ using Xunit;
 
 public class MediumBossTests
 {
-    /// <summary>Endless mode with one boss wave, where every medium boss is the one
-    /// <paramref name="pick"/> gives (the seed makes BossManager pick that boss's own entry, with
-    /// its spawn point); runs until BossManager.GetNextBoss has spawned it.</summary>
+    /// <summary>Endless mode with one boss wave and no random encounter, where every medium boss is
+    /// the one <paramref name="pick"/> gives (the seed makes BossManager pick that boss's own entry,
+    /// with its spawn point); runs until BossManager.GetNextBoss has spawned it.</summary>
     static T StartBossWave<T>(Func<BossManager, GameObject> pick, int seed) where T : Boss
     {
         Harness.Start("Final Endless Mode", seed);
         EndlessMode endless = UnityEngine.Object.FindObjectOfType<EndlessMode>();
         endless.waves = new[] { "boss", "loop" };
         endless.easyBossesToSpawn = 0;
+        endless.GetComponentInChildren<RandomEncounterManager>().encounters.Clear();
         BossManager manager = endless.GetComponentInChildren<BossManager>();
         manager.calamaro = manager.gojin = manager.fel = pick(manager);
         Ship.lives = 99;
