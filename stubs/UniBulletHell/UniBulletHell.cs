@@ -118,12 +118,10 @@ public class UbhSinWaveBulletNwayShot : UbhBaseShot
     }
 }
 
-/// <summary>A straight line of bullets aimed at a target when fired: by default the object
-/// tagged "Player", found at each shot.</summary>
+/// <summary>A straight line of bullets aimed at a target when fired: its target, else the object
+/// tagged "Player".</summary>
 public class UbhLinearLockOnShot : UbhBaseShot
 {
-    public bool m_setTargetFromTag = true;
-    public string m_targetTagName = "Player";
     public Transform m_targetTransform;
     public float m_betweenDelay = 0.1f;
 
@@ -134,8 +132,8 @@ public class UbhLinearLockOnShot : UbhBaseShot
 
     IEnumerator ShotLine()
     {
-        if (m_setTargetFromTag) m_targetTransform = GameObject.FindGameObjectWithTag(m_targetTagName)?.transform;
-        Vector3 to = m_targetTransform != null ? m_targetTransform.position - transform.position : Vector3.down;
+        Transform target = m_targetTransform != null ? m_targetTransform : GameObject.FindGameObjectWithTag("Player")?.transform;
+        Vector3 to = target != null ? target.position - transform.position : Vector3.down;
         float angle = Mathf.Atan2(to.y, to.x) * Mathf.Rad2Deg - 90f;
         for (int i = 0; i < m_bulletNum; i++)
         {
