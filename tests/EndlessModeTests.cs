@@ -86,7 +86,7 @@ public class EndlessModeTests
     }
 
     [Fact]
-    public void HardcoreStartsAtTheThirteenthEntry()
+    public void HardcoreStartsAtTheThirteenthEntryWithNoEasyBoss()
     {
         new GameObject("Settings").AddComponent<ApplicationSettings>().StartHardcoreEndlessMode();
         try
@@ -95,6 +95,8 @@ public class EndlessModeTests
             Harness.Run(4f);
             Assert.Equal("medium", Scenes.EndlessWaves[12]);
             Assert.NotNull(GameObject.Find("Bat Row(Clone)"));
+            GameObject boss = Object.FindObjectOfType<BossManager>().GetNextBoss();
+            Assert.Contains(boss.name, new[] { "SquidBoss(Clone)", "LaughingDevil(Clone)", "Fel(Clone)" });
         }
         finally
         {
