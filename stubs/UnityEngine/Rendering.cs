@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering (Renderer, SpriteRenderer, Sprite, Material,
-// LineRenderer, TextMesh, Camera): not the real engine. Nothing is drawn; renderers keep their
-// state, and a sprite counts as visible while it lies inside the main camera's view.
+// LineRenderer, ParticleSystemRenderer, TextMesh, Camera): not the real engine. Nothing is drawn;
+// renderers keep their state, and a sprite counts as visible while it lies inside the main
+// camera's view.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -85,6 +86,11 @@ namespace UnityEngine
         public Color color = Color.white;
         public bool flipX;
         public bool flipY;
+    }
+
+    /// <summary>The renderer that draws a particle system (its sorting order, its material).</summary>
+    public class ParticleSystemRenderer : Renderer
+    {
     }
 
     public class LineRenderer : Renderer
