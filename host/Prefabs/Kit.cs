@@ -98,6 +98,28 @@ public static partial class Prefabs
         return go.AddComponent<T>();
     }
 
+    /// <summary>A shot controller on a child of <paramref name="parent"/> that runs its shots once,
+    /// or over and over.</summary>
+    public static UbhShotCtrl ShotCtrl(string name, Transform parent, bool loop = false)
+    {
+        var controller = Object(name, parent).AddComponent<UbhShotCtrl>();
+        controller.m_loop = loop;
+        return controller;
+    }
+
+    /// <summary>Adds a shot of <paramref name="count"/> bullets to a controller, fired
+    /// <paramref name="volleys"/> times in a row with <paramref name="afterDelay"/> after each.</summary>
+    public static T AddShot<T>(UbhShotCtrl controller, GameObject bullet, int count, float speed, float afterDelay, int volleys = 1) where T : UbhBaseShot
+    {
+        var shot = Object(typeof(T).Name, controller.transform).AddComponent<T>();
+        shot.m_bulletPrefab = bullet;
+        shot.m_bulletNum = count;
+        shot.m_bulletSpeed = speed;
+        for (int i = 0; i < volleys; i++)
+            controller.m_shotList.Add(new UbhShotInfo { m_shotObj = shot, m_afterDelay = afterDelay });
+        return shot;
+    }
+
     /// <summary>A sprite that plays once and goes (explosions, trails).</summary>
     public static GameObject OneOff(string name, float lifetime) => EngineHost.Prefab(name, () =>
     {
