@@ -589,8 +589,6 @@ public class DeathComet : Boss
             isDead = true;
             
             FadeOutHealthBar();
-            HandleScore(score);
-            HandleWeaponPickups(dropRate, 10);
             circle.enabled = false;
             animator.SetBool("isDead", true);
             StartCoroutine("Death");
@@ -618,6 +616,7 @@ public class DeathComet : Boss
         postProcessVolume.profile = defaultProfile;
 
         FadeOutBossMusic();
+        // The score and pickups are awarded here alone, once, as the comet dies.
         HandleWeaponPickups(dropRate, 5);
         HandleScore(score);
 
