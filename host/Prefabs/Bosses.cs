@@ -6,5 +6,6 @@ public static partial class Prefabs
     public static void Bosses(BossManager manager)
     {
         manager.deathComet = DeathCometBoss;
+        manager.theHive = TheHiveBoss;
     }
 }
