@@ -8,7 +8,7 @@ using UnityEngine.Rendering.PostProcessing;
 public static partial class Prefabs
 {
     static readonly Color CometColor = new Color(0.4f, 0.9f, 1f);
-    static readonly Color Clear = new Color(1f, 1f, 1f, 0f);
+    static readonly Color CometFaded = new Color(1f, 1f, 1f, 0f);
 
     /// <summary>The boss's root: it brings the intro comet, and its end ends the boss wave.</summary>
     public static GameObject DeathCometBoss => EngineHost.Prefab("DeathCometManager", () =>
@@ -169,7 +169,7 @@ public static partial class Prefabs
     static GameObject CometGun => EngineHost.Prefab("DeathCometGun", () =>
     {
         GameObject go = Object("DeathCometGun");
-        Sprite(go).color = Clear;
+        Sprite(go).color = CometFaded;
         go.AddComponent<Animator>();
         go.AddComponent<ParticleSystem>();
         Sound(go, "Gun Shot", 1.2f);
@@ -195,7 +195,7 @@ public static partial class Prefabs
     static GameObject CometCross => EngineHost.Prefab("DeathCometCross", () =>
     {
         GameObject go = Object("DeathCometCross", layer: BackgroundLayer);
-        Sprite(go).color = Clear;
+        Sprite(go).color = CometFaded;
         go.AddComponent<ParticleSystem>();
         go.AddComponent<DeathCometCross>().sword = SwordProjectile("DeathCometSwordProjectile", false);
         return go;
@@ -205,7 +205,7 @@ public static partial class Prefabs
     static GameObject CometSword => EngineHost.Prefab("DeathCometSword", () =>
     {
         GameObject go = Object("DeathCometSword", layer: BackgroundLayer);
-        Sprite(go).color = Clear;
+        Sprite(go).color = CometFaded;
         go.AddComponent<ParticleSystem>().playOnAwake = false;
         Sound(go, "Sword Stab", 0.8f);
         go.AddComponent<DeathCometSword>();
