@@ -11,5 +11,7 @@ public static partial class Prefabs
         manager.calamaro = SquidBoss;
         manager.gojin = LaughingDevil;
         manager.fel = Fel;
+        manager.deathComet = DeathCometBoss;
+        manager.theHive = TheHiveBoss;
     }
 }

@@ -147,6 +147,26 @@ public static partial class Prefabs
         return shot;
     }
 
+    /// <summary>A shot controller on a child of <paramref name="parent"/> that runs its shots once,
+    /// or over and over.</summary>
+    public static UbhShotCtrl ShotCtrl(string name, Transform parent, bool loop = false)
+    {
+        var controller = Object(name, parent).AddComponent<UbhShotCtrl>();
+        controller.m_loop = loop;
+        return controller;
+    }
+
+    /// <summary>Adds a shot of <paramref name="count"/> bullets to a controller, on a child of its
+    /// own, fired <paramref name="volleys"/> times in a row with <paramref name="afterDelay"/> after
+    /// each.</summary>
+    public static T AddShot<T>(UbhShotCtrl controller, GameObject bullet, int count, float speed, float afterDelay, int volleys = 1) where T : UbhBaseShot
+    {
+        var shot = Shot<T>(Object(typeof(T).Name, controller.transform), bullet, count, speed);
+        for (int i = 0; i < volleys; i++)
+            controller.m_shotList.Add(new UbhShotInfo { m_shotObj = shot, m_afterDelay = afterDelay });
+        return shot;
+    }
+
     /// <summary>A sprite that plays once and goes (explosions, trails).</summary>
     public static GameObject OneOff(string name, float lifetime) => EngineHost.Prefab(name, () =>
     {
