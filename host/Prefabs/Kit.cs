@@ -14,16 +14,9 @@ public static partial class Prefabs
     // mask finds only them.
     public const int ShieldLayer = 14;
 
-    /// <summary>The layers and which of them never touch (the project's physics settings).</summary>
+    /// <summary>Which layers never touch (the project's physics settings).</summary>
     public static void ConfigureLayers()
     {
-        Physics2D.layerNames[PlayerLayer] = "Player";
-        Physics2D.layerNames[PlayerBulletLayer] = "PlayerBullet";
-        Physics2D.layerNames[EnemyLayer] = "Enemy";
-        Physics2D.layerNames[EnemyBulletLayer] = "EnemyBullet";
-        Physics2D.layerNames[PickupLayer] = "Pickup";
-        Physics2D.layerNames[BackgroundLayer] = "Background";
-        Physics2D.layerNames[ShieldLayer] = "Shield";
         for (int layer = 0; layer < 32; layer++)
             Physics2D.IgnoreLayerCollision(BackgroundLayer, layer);
         foreach (int layer in new[] { PlayerLayer, PlayerBulletLayer, EnemyBulletLayer, PickupLayer })

@@ -47,7 +47,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => EngineHost.Write("Warning: " + message);
         public static void LogError(object message) => EngineHost.Write("Error: " + message);
     }
 
@@ -126,8 +125,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") =>
             Values.TryGetValue(key, out var v) && v.kind == 's' ? v.value : defaultValue;
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
         /// <summary>Forgets what was read, so the next call reads the file that PLAYERPREFS_PATH names.</summary>
         internal static void Reset() => values = null;
     }
@@ -181,14 +178,11 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<string> held = new HashSet<string>(), previous = new HashSet<string>(), requested = new HashSet<string>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         /// <summary>Holds a key or pad control from the next frame on.</summary>
         public static void Press(string control) => requested.Add(control);
 
         public static void Release(string control) => requested.Remove(control);
-
-        public static void SetAxis(string axis, float value) => axes[axis] = value;
 
         internal static void BeginFrame()
         {
@@ -203,7 +197,6 @@ namespace UnityEngine
             held.Clear();
             previous.Clear();
             requested.Clear();
-            axes.Clear();
         }
 
         /// <summary>Whether a key or pad control is held this frame.</summary>
@@ -212,14 +205,13 @@ namespace UnityEngine
         /// <summary>Whether a key or pad control was held on the frame before.</summary>
         public static bool WasHeld(string control) => previous.Contains(control);
 
-        public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
         public static bool GetKeyDown(KeyCode key) => held.Contains(key.ToString()) && !previous.Contains(key.ToString());
-        public static bool GetKeyUp(KeyCode key) => !held.Contains(key.ToString()) && previous.Contains(key.ToString());
 
         public static bool anyKeyDown => held.Any(k => !previous.Contains(k));
-        public static bool anyKey => held.Count > 0;
 
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        /// <summary>The scripts read only the mouse's axes, and the stand-in has no mouse: it never
+        /// moves.</summary>
+        public static float GetAxis(string axisName) => 0f;
 
         public static bool GetButton(string buttonName) => held.Contains(buttonName);
     }
@@ -227,16 +219,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>Loads at the end of the frame, as Unity does.</summary>
         public static void LoadScene(string sceneName) => EngineHost.RequestScene(sceneName);
-
-        public static Scene GetActiveScene() => new Scene { name = EngineHost.ActiveScene };
     }
 }

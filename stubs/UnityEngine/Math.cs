@@ -244,7 +244,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
         public static float Log10(float f) => (float)Math.Log10(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
@@ -254,9 +253,7 @@ namespace UnityEngine
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
-        public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
 
         public static float MoveTowards(float current, float target, float maxDelta) =>
             Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
@@ -273,7 +270,6 @@ namespace UnityEngine
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
         public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
         public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color clear => new Color(0, 0, 0, 0);
@@ -322,37 +318,17 @@ namespace UnityEngine
         public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
-    /// <summary>Keys joined by straight lines (Unity smooths them; nothing here reads between keys
-    /// for its look).</summary>
+    /// <summary>A curve's keys, in time order (nothing draws it here).</summary>
     [Serializable]
     public class AnimationCurve
     {
         public List<Keyframe> keyList = new List<Keyframe>();
-
-        public AnimationCurve() { }
-
-        public AnimationCurve(params Keyframe[] keys) { keyList.AddRange(keys); }
-
-        public Keyframe[] keys => keyList.ToArray();
 
         public int AddKey(Keyframe key)
         {
             keyList.Add(key);
             keyList.Sort((a, b) => a.time.CompareTo(b.time));
             return keyList.IndexOf(key);
-        }
-
-        public float Evaluate(float time)
-        {
-            if (keyList.Count == 0) return 0f;
-            if (time <= keyList[0].time) return keyList[0].value;
-            for (int i = 1; i < keyList.Count; i++)
-                if (time <= keyList[i].time)
-                {
-                    Keyframe a = keyList[i - 1], b = keyList[i];
-                    return Mathf.Lerp(a.value, b.value, (time - a.time) / (b.time - a.time));
-                }
-            return keyList[keyList.Count - 1].value;
         }
     }
 }

@@ -13,13 +13,10 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
         public float mass = 1f;
         public float drag;
         public bool isKinematic;
-        public bool freezeRotation;
-        [NonSerialized] internal Vector2? movePosition;
         [NonSerialized] internal float? moveRotation;
 
         public Vector2 position
@@ -45,17 +42,10 @@ namespace UnityEngine
             velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
         }
 
-        public void MovePosition(Vector2 target) => movePosition = target;
-
         public void MoveRotation(float angle) => moveRotation = angle;
 
         internal void Integrate(float dt)
         {
-            if (movePosition.HasValue)
-            {
-                position = movePosition.Value;
-                movePosition = null;
-            }
             if (moveRotation.HasValue)
             {
                 rotation = moveRotation.Value;
@@ -67,7 +57,6 @@ namespace UnityEngine
                 if (drag > 0f) velocity *= 1f / (1f + drag * dt);
             }
             if (velocity.sqrMagnitude > 0f) transform.position += (Vector3)(velocity * dt);
-            if (angularVelocity != 0f && !freezeRotation) rotation += angularVelocity * dt;
         }
     }
 
@@ -175,28 +164,11 @@ namespace UnityEngine
 
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
-        }
-
-        public static int NameToLayer(string layerName) => Array.IndexOf(Physics2D.layerNames, layerName);
     }
 
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
-
-        /// <summary>The project's layer names, by number (set by the host, as the project's tag
-        /// manager would).</summary>
-        public static string[] layerNames = new string[32];
 
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();

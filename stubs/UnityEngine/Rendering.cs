@@ -98,14 +98,7 @@ namespace UnityEngine
         public AnimationCurve widthCurve = new AnimationCurve();
         public Vector3[] positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => positions.Length;
-            set => Array.Resize(ref positions, value);
-        }
-
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class TextMesh : Component
@@ -137,13 +130,6 @@ namespace UnityEngine
             Vector3 p = transform.position;
             float halfHeight = orthographicSize, halfWidth = orthographicSize * aspect;
             return new Vector3((position.x - p.x + halfWidth) / (2 * halfWidth), (position.y - p.y + halfHeight) / (2 * halfHeight), position.z - p.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 viewport)
-        {
-            Vector3 p = transform.position;
-            float halfHeight = orthographicSize, halfWidth = orthographicSize * aspect;
-            return new Vector3(p.x + (viewport.x * 2 - 1) * halfWidth, p.y + (viewport.y * 2 - 1) * halfHeight, p.z + viewport.z);
         }
 
         internal bool Contains(Vector3 position)

@@ -128,9 +128,8 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A UI object's transform.</summary>
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = value; }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
     }
 }

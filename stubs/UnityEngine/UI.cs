@@ -32,7 +32,6 @@ namespace UnityEngine.Events
         public List<Action> calls = new List<Action>();
 
         public void AddListener(Action call) => calls.Add(call);
-        public void RemoveListener(Action call) => calls.Remove(call);
 
         public void Invoke()
         {
