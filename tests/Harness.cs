@@ -2,7 +2,9 @@
 // its PlayerPrefs in a temporary file and the log collected instead of printed.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -30,6 +32,67 @@ public static class Harness
         Input.Release(control);
         Run(after);
     }
+
+    /// <summary>Runs in tenths of a second until <paramref name="done"/> (asserted), for <paramref name="seconds"/> at most.</summary>
+    public static void RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0f; !done() && t < seconds; t += 0.1f) Run(0.1f);
+        Assert.True(done());
+    }
+
+    /// <summary>Whether a log line ends in "] " and <paramref name="line"/>.</summary>
+    public static bool Logged(string line) => EngineHost.Log.Any(l => l.EndsWith("] " + line));
+
+    /// <summary>How many live objects are named <paramref name="name"/>.</summary>
+    public static int Count(string name) => EngineHost.LiveObjects().Count(o => o.name == name);
+
+    /// <summary>Whether a live object is named <paramref name="name"/>.</summary>
+    public static bool Live(string name) => EngineHost.LiveObjects().Any(o => o.name == name);
+
+    /// <summary>The ship.</summary>
+    public static Player Ship => UnityEngine.Object.FindObjectOfType<Player>();
+
+    /// <summary>Puts the ship, out of its invulnerability, on a <paramref name="bullet"/>; returns the lives lost.</summary>
+    public static int HitBy(string bullet)
+    {
+        RunUntil(() => !Ship.GetPlayerHasIFrames() && Live(bullet + "(Clone)"), 10f);
+        int lives = Ship.lives;
+        Ship.transform.position = GameObject.Find(bullet + "(Clone)").transform.position;
+        Run(0.1f);
+        return lives - Ship.lives;
+    }
+
+    /// <summary>Starts endless mode on a boss wave, no encounter, every boss of <paramref name="tier"/> the picked one and none below.</summary>
+    public static void StartBossWave(BossTier tier, Func<BossManager, GameObject> boss, int seed)
+    {
+        Start("Final Endless Mode", seed);
+        EndlessMode endless = UnityEngine.Object.FindObjectOfType<EndlessMode>();
+        endless.waves = new[] { "boss", "loop" };
+        if (tier > BossTier.Easy) endless.easyBossesToSpawn = 0;
+        if (tier > BossTier.Medium) endless.medBossesToSpawn = 0;
+        endless.GetComponentInChildren<RandomEncounterManager>().encounters.Clear();
+        BossManager manager = endless.GetComponentInChildren<BossManager>();
+        GameObject picked = boss(manager);
+        if (tier == BossTier.Easy) manager.buddy = manager.ogre = manager.vaktern = picked;
+        if (tier == BossTier.Medium) manager.calamaro = manager.gojin = manager.fel = picked;
+        if (tier == BossTier.Hard) manager.deathComet = manager.theHive = picked;
+    }
+}
+
+/// <summary>BossManager's tiers of bosses.</summary>
+public enum BossTier { Easy, Medium, Hard }
+
+/// <summary>Reads the HUD: the score and the boss health bar's fill.</summary>
+public static class Hud
+{
+    /// <summary>The score's text.</summary>
+    public static string ScoreText => GameObject.Find("Score").GetComponent<Text>().text;
+
+    /// <summary>The score as a number.</summary>
+    public static float Score => float.Parse(ScoreText);
+
+    /// <summary>How full the boss health bar is.</summary>
+    public static float Bar => UnityEngine.Object.FindObjectOfType<BossHealthBar>().bar.fillAmount;
 }
 
 public static class TestScene
