@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class EncounterTests
 {
@@ -23,10 +24,6 @@ public class EncounterTests
         Assert.True(Logged("WARNING"));
         return GameObject.Find(name + "(Clone)");
     }
-
-    static bool Logged(string line) => EngineHost.Log.Any(l => l.EndsWith("] " + line));
-
-    static Player Ship => Object.FindObjectOfType<Player>();
 
     static void ShipAt(float x) => Ship.transform.position = new Vector3(x, -1.03f, 0f);
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class EndlessModeTests
 {
@@ -36,8 +36,6 @@ public class EndlessModeTests
             KillEnemies();
         }
     }
-
-    static bool Logged(string line) => EngineHost.Log.Any(l => l.EndsWith("] " + line));
 
     [Fact]
     public void ScriptedWavesPlayInOrderWithTheirWarningsThenTheEndlessWaves()
@@ -132,7 +130,7 @@ public class EndlessModeTests
         Harness.Run(5f);
         KillEnemies();
         Harness.Run(1f);
-        Assert.Equal("200", GameObject.Find("Score").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("200", Hud.ScoreText);
         GameObject ship = GameObject.Find("Player");
         for (int i = 0; i < 3; i++)
         {

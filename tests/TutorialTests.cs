@@ -12,7 +12,7 @@ public class TutorialTests
         Harness.Start("Tutorial");
         if (!EngineHost.HasScene(EndlessMode)) EngineHost.RegisterScene(EndlessMode, () => { });
         Object.FindObjectOfType<Tutorial>().startingSection = section;
-        return Object.FindObjectOfType<Player>();
+        return Harness.Ship;
     }
 
     static string Said() => GameObject.Find("Tutorial Text").GetComponent<Text>().text;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class WaveEnemyTests
 {
@@ -11,15 +12,11 @@ public class WaveEnemyTests
     {
         Harness.Start("Final Endless Mode");
         Object.FindObjectOfType<EndlessMode>().enabled = false;
-        Player ship = GameObject.Find("Player").GetComponent<Player>();
+        Player ship = Ship;
         ship.lives = 99;
         Harness.Run(0.1f);
         return ship;
     }
-
-    static float Score() => float.Parse(GameObject.Find("Score").GetComponent<UnityEngine.UI.Text>().text);
-
-    static int Count(string name) => EngineHost.LiveObjects().Count(o => o.name == name);
 
     /// <summary>The lowest enemy of the wave above the ship that can be hit, if any.</summary>
     static GameObject Target(GameObject wave, Player ship) =>
@@ -47,7 +44,7 @@ public class WaveEnemyTests
                 service.waves = new List<GameObject> { wave };
                 service.StartRandomNextWave();
                 GameObject placed = GameObject.Find(wave.name + "(Clone)");
-                float score = Score();
+                float score = Hud.Score;
                 for (float t = 0f; t < 40f && !service.GetIsDone(); t += 0.1f)
                 {
                     if (Target(placed, ship) is GameObject target)
@@ -55,7 +52,7 @@ public class WaveEnemyTests
                     Harness.Run(0.1f);
                 }
                 Assert.True(service.GetIsDone(), wave.name + " is not cleared");
-                Assert.True(Score() > score || wave.name.StartsWith("Pod"), wave.name + " scored nothing");
+                Assert.True(Hud.Score > score || wave.name.StartsWith("Pod"), wave.name + " scored nothing");
             }
         Assert.Equal(0, EngineHost.ExceptionCount);
     }
