@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Harness;
 
 public class EasyBossTests
 {
@@ -9,36 +9,17 @@ public class EasyBossTests
     /// entry (and every easy field holds that boss, should the draw ever change).</summary>
     static T Fight<T>(int seed, System.Func<BossManager, GameObject> boss, string name) where T : Boss
     {
-        Harness.Start("Final Endless Mode", seed);
-        Object.FindObjectOfType<EndlessMode>().waves = new[] { "boss", "loop" };
-        Object.FindObjectOfType<RandomEncounterManager>().encounters.Clear();
-        BossManager manager = Object.FindObjectOfType<BossManager>();
-        manager.buddy = manager.ogre = manager.vaktern = boss(manager);
+        StartBossWave(BossTier.Easy, boss, seed);
         Harness.Run(8.5f);
         Assert.True(Logged("WARNING"));
         Assert.True(Logged("Boss: " + name));
         return Object.FindObjectOfType<T>();
     }
 
-    static bool Logged(string line) => EngineHost.Log.Any(l => l.EndsWith("] " + line));
-
-    static float Bar => Object.FindObjectOfType<BossHealthBar>().bar.fillAmount;
-
-    static string Lives => GameObject.Find("Lives").GetComponent<Text>().text;
-
     static void Hit(Component part, float damage)
     {
         part.SendMessage("Damage", damage);
         Assert.Equal(1f, part.GetComponent<SpriteRenderer>().material.GetFloat("_FlashAmount"));
-    }
-
-    /// <summary>One of the boss's bullets, put in the ship's way, costs it a life.</summary>
-    static void HurtsTheShip(string bullet)
-    {
-        string before = Lives;
-        GameObject.Find(bullet + "(Clone)").transform.position = GameObject.Find("Player").transform.position;
-        Harness.Run(0.05f);
-        Assert.Equal(int.Parse(before) - 1, int.Parse(Lives));
     }
 
     /// <summary>The dying boss drops pixels, scores and fades its music; once it is gone the
@@ -47,7 +28,7 @@ public class EasyBossTests
     {
         Harness.Run(0.5f);
         Assert.Contains(EngineHost.LiveObjects(), o => o.name == "SmallEnergyPickup(Clone)");
-        Assert.NotEqual("0", GameObject.Find("Score").GetComponent<Text>().text);
+        Assert.NotEqual("0", Hud.ScoreText);
         Assert.Contains(EngineHost.LiveObjects(), o => o.name.StartsWith("Explosion"));
         Harness.Run(seconds);
         Assert.False(music.isPlaying);
@@ -63,13 +44,13 @@ public class EasyBossTests
         OgreHand[] hands = Object.FindObjectsOfType<OgreHand>();
         Assert.Equal(2, hands.Length);
         Harness.Run(3f);
-        HurtsTheShip("UBHSpread");
+        Assert.Equal(1, HitBy("UBHSpread"));
         Harness.Run(7f);
         Assert.True(hands.All(h => h.GetComponent<Animator>().GetBool("isSqueezing")));
         Hit(ogre, 50f);
         Hit(hands[0], 100f);
         Assert.Equal(100f, ogre.health);
-        Assert.Equal(0.4f, Bar, 0.01f);
+        Assert.Equal(0.4f, Hud.Bar, 0.01f);
         Assert.True(Object.FindObjectOfType<BossManager>().bossMusic.isPlaying);
         ogre.SendMessage("Damage", 100f);
         Assert.True(Logged("kill this hand"));
@@ -88,19 +69,19 @@ public class EasyBossTests
         shield.SendMessage("Damage", 10f);
         Assert.False(shield.GetComponent<CircleCollider2D>().enabled);
         Hit(eye, 10f);
-        Assert.Equal(0.8f, Bar, 0.01f);
+        Assert.Equal(0.8f, Hud.Bar, 0.01f);
         Harness.Run(2f);
-        Assert.Equal(4, EngineHost.LiveObjects().Count(o => o.name == "Explosion Shot(Clone)"));
+        Assert.Equal(4, Count("Explosion Shot(Clone)"));
         Harness.Run(3.5f);
         Assert.True(shield.GetComponent<CircleCollider2D>().enabled);
-        HurtsTheShip("UBHSpread");
+        Assert.Equal(1, HitBy("UBHSpread"));
         Harness.Run(3f);
         Assert.InRange(Mathf.Abs(eye.transform.position.x), 0.5f, 1f);
         Harness.Run(4.5f);
         VakternShot orb = Object.FindObjectOfType<VakternShot>();
         orb.SendMessage("Damage", 3f);
         Harness.Run(0.25f);
-        HurtsTheShip("Vaktern Orb Bullet");
+        Assert.Equal(1, HitBy("Vaktern Orb Bullet"));
         eye.SendMessage("Damage", 40f);
         EndsTheWave(eye.gameObject, music, 6.5f);
     }
@@ -112,10 +93,10 @@ public class EasyBossTests
         GameObject frog = phase1.transform.parent.gameObject;
         BullFrogEye[] eyes = phase1.GetComponentsInChildren<BullFrogEye>();
         Hit(eyes[0], 30f);
-        Assert.Equal(0.8f, Bar, 0.01f);
+        Assert.Equal(0.8f, Hud.Bar, 0.01f);
         Harness.Run(2.5f);
         Assert.True(eyes[0].iris.GetComponent<Animator>().GetBool("isSpinning"));
-        HurtsTheShip("UBHSpread");
+        Assert.Equal(1, HitBy("UBHSpread"));
         eyes[0].SendMessage("Damage", 70f);
         eyes[1].SendMessage("Damage", 50f);
         Harness.Run(10.5f);

@@ -52,12 +52,12 @@ public static class Harness
     /// <summary>The ship.</summary>
     public static Player Ship => UnityEngine.Object.FindObjectOfType<Player>();
 
-    /// <summary>Puts the ship, out of its invulnerability, on a <paramref name="bullet"/>; returns the lives lost.</summary>
+    /// <summary>Puts a <paramref name="bullet"/> on the ship, out of its invulnerability; returns the lives lost.</summary>
     public static int HitBy(string bullet)
     {
         RunUntil(() => !Ship.GetPlayerHasIFrames() && Live(bullet + "(Clone)"), 10f);
         int lives = Ship.lives;
-        Ship.transform.position = GameObject.Find(bullet + "(Clone)").transform.position;
+        GameObject.Find(bullet + "(Clone)").transform.position = Ship.transform.position;
         Run(0.1f);
         return lives - Ship.lives;
     }
