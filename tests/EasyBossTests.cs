@@ -9,7 +9,7 @@ public class EasyBossTests
     /// entry (and every easy field holds that boss, should the draw ever change).</summary>
     static T Fight<T>(int seed, System.Func<BossManager, GameObject> boss, string name) where T : Boss
     {
-        StartBossWave(BossTier.Easy, boss, seed);
+        Harness.StartBossWave(BossTier.Easy, boss, seed);
         Harness.Run(8.5f);
         Assert.True(Logged("WARNING"));
         Assert.True(Logged("Boss: " + name));

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class MediumBossTests
 {
@@ -10,35 +11,13 @@ public class MediumBossTests
     /// with its spawn point); runs until BossManager.GetNextBoss has spawned it.</summary>
     static T StartBossWave<T>(Func<BossManager, GameObject> pick, int seed) where T : Boss
     {
-        Harness.Start("Final Endless Mode", seed);
-        EndlessMode endless = UnityEngine.Object.FindObjectOfType<EndlessMode>();
-        endless.waves = new[] { "boss", "loop" };
-        endless.easyBossesToSpawn = 0;
-        endless.GetComponentInChildren<RandomEncounterManager>().encounters.Clear();
-        BossManager manager = endless.GetComponentInChildren<BossManager>();
-        manager.calamaro = manager.gojin = manager.fel = pick(manager);
+        Harness.StartBossWave(BossTier.Medium, pick, seed);
         Ship.lives = 99;
         Harness.Run(6f);
         Assert.True(Logged("WARNING"));
         T boss = UnityEngine.Object.FindObjectOfType<T>();
         Assert.True(Logged("Boss: " + boss.bossName));
         return boss;
-    }
-
-    static Player Ship => GameObject.Find("Player").GetComponent<Player>();
-
-    static bool Logged(string line) => EngineHost.Log.Any(l => l.EndsWith("] " + line));
-
-    static float Score() => float.Parse(GameObject.Find("Score").GetComponent<UnityEngine.UI.Text>().text);
-
-    static float HealthBar() => GameObject.Find("Bar").GetComponent<UnityEngine.UI.Image>().fillAmount;
-
-    static int Count(string name) => EngineHost.LiveObjects().Count(o => o.name == name);
-
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0f; t < seconds && !done(); t += 0.1f) Harness.Run(0.1f);
-        Assert.True(done());
     }
 
     /// <summary>Fires from under the boss for a while: it flashes, and the health bar follows its
@@ -57,18 +36,7 @@ public class MediumBossTests
         Input.Release("Z");
         Assert.True(flashed);
         Assert.InRange(boss.health, 1f, maxHealth - 1f);
-        Assert.Equal(boss.health / maxHealth, HealthBar(), 3);
-    }
-
-    /// <summary>Puts the ship (out of its invulnerability) on one of the bullets named
-    /// <paramref name="bullet"/>; true if that cost a life.</summary>
-    static bool HitBy(string bullet)
-    {
-        RunUntil(() => !Ship.GetPlayerHasIFrames() && Count(bullet + "(Clone)") > 0, 10f);
-        int lives = Ship.lives;
-        Ship.transform.position = EngineHost.LiveObjects().First(o => o.name == bullet + "(Clone)").transform.position;
-        Harness.Run(0.05f);
-        return Ship.lives < lives;
+        Assert.Equal(boss.health / maxHealth, Hud.Bar, 3);
     }
 
     /// <summary>Its death: the score and pixels at once, explosions, then the boss gone and the
@@ -76,11 +44,11 @@ public class MediumBossTests
     static void AssertDeathEndsTheBossWave(Boss boss, float score, float deathTime)
     {
         Assert.True(boss.isDead);
-        Assert.True(Score() >= score);
+        Assert.True(Hud.Score >= score);
         Assert.True(Count("SmallEnergyPickup(Clone)") > 0);
         Harness.Run(1f);
         Assert.Contains(EngineHost.LiveObjects(), o => o.name.StartsWith("Explosion"));
-        Assert.Equal(0f, HealthBar());
+        Assert.Equal(0f, Hud.Bar);
         RunUntil(() => !boss, deathTime);
         RunUntil(() => Logged("WAVE 1"), 2f);
         Assert.Equal(0, EngineHost.ExceptionCount);
@@ -100,9 +68,9 @@ public class MediumBossTests
         Harness.Run(0.5f);
         Assert.Equal(32, Count("Pink Eye(Clone)"));
         Assert.Equal(2, Count("Fog Spawner(Clone)"));
-        Assert.True(HitBy("UBHSpread"));
+        Assert.True(HitBy("UBHSpread") > 0);
 
-        float score = Score();
+        float score = Hud.Score;
         form.Damage(70f);
         AssertDeathEndsTheBossWave(squid, score + squid.score, 11f);
         Assert.False(form);
@@ -118,7 +86,7 @@ public class MediumBossTests
         devil.Damage(devil.health - 85f);
         RunUntil(() => devil.phase == "Phase2", 15f);
         RunUntil(() => Count("LaughingDevilClone(Clone)") == 2, 5f);
-        Assert.True(HitBy("UBHSpread"));
+        Assert.True(HitBy("UBHSpread") > 0);
 
         devil.Damage(devil.health - 55f);
         RunUntil(() => devil.phase == "Phase3", 15f);
@@ -127,7 +95,7 @@ public class MediumBossTests
         Assert.Equal(1, Count("Demon Fire(Clone)"));
         RunUntil(() => Count("UBHSpread(Clone)") > 0, 5f);
 
-        float score = Score();
+        float score = Hud.Score;
         devil.leftHand.Damage(devil.health);
         AssertDeathEndsTheBossWave(devil, score + devil.score, 6f);
         Assert.False(devil.rightHand);
@@ -148,9 +116,9 @@ public class MediumBossTests
         RunUntil(() => Count("FelFoot(Clone)") == 2, 40f);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<Wisp>());
         RunUntil(() => UnityEngine.Object.FindObjectsOfType<FelLeg>().Length == 44, 10f);
-        Assert.True(HitBy("UBHSpread"));
+        Assert.True(HitBy("UBHSpread") > 0);
 
-        float score = Score();
+        float score = Hud.Score;
         fel.Damage(fel.health);
         AssertDeathEndsTheBossWave(fel, score + fel.score, 10f);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<FelLeg>());
