@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
-using UnityEngine.UI;
 using Xunit;
+using static Harness;
 
 public class HardBossTests
 {
@@ -11,30 +11,9 @@ public class HardBossTests
     /// with a ship that outlives the fight.</summary>
     static Player StartBossWave(Func<BossManager, GameObject> boss, int seed)
     {
-        Harness.Start("Final Endless Mode", seed);
-        EndlessMode endless = UnityEngine.Object.FindObjectOfType<EndlessMode>();
-        endless.waves = new[] { "boss", "loop" };
-        endless.easyBossesToSpawn = endless.medBossesToSpawn = 0;
-        endless.GetComponentInChildren<RandomEncounterManager>().encounters.Clear();
-        BossManager manager = endless.GetComponentInChildren<BossManager>();
-        manager.deathComet = manager.theHive = boss(manager);
-        Player ship = UnityEngine.Object.FindObjectOfType<Player>();
-        ship.lives = 99;
-        return ship;
-    }
-
-    static bool Logged(string line) => EngineHost.Log.Any(l => l.EndsWith("] " + line));
-
-    static float Bar => GameObject.Find("Bar").GetComponent<Image>().fillAmount;
-
-    static string Score => GameObject.Find("Score").GetComponent<Text>().text;
-
-    static bool Live(string name) => EngineHost.LiveObjects().Any(o => o.name == name);
-
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0f; !done() && t < seconds; t += 0.25f) Harness.Run(0.25f);
-        Assert.True(done());
+        Harness.StartBossWave(BossTier.Hard, boss, seed);
+        Ship.lives = 99;
+        return Ship;
     }
 
     /// <summary>Holds fire for a second from under <paramref name="x"/>.</summary>
@@ -44,16 +23,6 @@ public class HardBossTests
         Input.Press("Z");
         Harness.Run(1f);
         Input.Release("Z");
-    }
-
-    /// <summary>Puts the ship in the way of a bullet of the given prefab: it costs a life.</summary>
-    static void HitBy(Player ship, string bullet)
-    {
-        RunUntil(() => !ship.GetPlayerHasIFrames() && Live(bullet + "(Clone)"), 10f);
-        int lives = ship.lives;
-        ship.transform.position = GameObject.Find(bullet + "(Clone)").transform.position;
-        Harness.Run(0.1f);
-        Assert.Equal(lives - 1, ship.lives);
     }
 
     [Fact]
@@ -68,8 +37,8 @@ public class HardBossTests
 
         FireFrom(ship, comet.transform.position.x);
         Assert.True(comet.health < 600f);
-        Assert.Equal(comet.health / 600f, Bar, 3);
-        HitBy(ship, "UBHSpread");
+        Assert.Equal(comet.health / 600f, Hud.Bar, 3);
+        Assert.Equal(1, HitBy("UBHSpread"));
 
         comet.Damage(200f);
         RunUntil(() => comet.phase == 2, 10f);
@@ -93,7 +62,7 @@ public class HardBossTests
         Assert.True(Live("SmallEnergyPickup(Clone)"));
         Assert.Contains(EngineHost.LiveObjects(), o => o.name.StartsWith("Explosion"));
         RunUntil(() => boss == null, 5f);
-        Assert.Equal("1500", Score);
+        Assert.Equal("1500", Hud.ScoreText);
         Assert.Equal("Default", volume.profile.name);
         RunUntil(() => Logged("WAVE 1"), 10f);
         Assert.Equal(0, EngineHost.ExceptionCount);
@@ -109,7 +78,7 @@ public class HardBossTests
         TheHive hive = boss.GetComponent<TheHive>();
         Assert.Equal(2.5f, boss.transform.position.y);
         RunUntil(() => Live("WorkerBee(Clone)") && Live("Wasp(Clone)"), 6f);
-        HitBy(ship, "HiveStinger");
+        Assert.Equal(1, HitBy("HiveStinger"));
         RunUntil(() =>
         {
             foreach (Wasp wasp in UnityEngine.Object.FindObjectsOfType<Wasp>())
@@ -121,16 +90,16 @@ public class HardBossTests
         HiveSegment[] segments = boss.GetComponentsInChildren<HiveSegment>();
         Assert.Contains(segments, segment => segment.health < 30f);
         foreach (HiveSegment segment in segments.Take(7)) segment.Damage(999f);
-        Assert.Equal(240f / 450f, Bar, 3);
+        Assert.Equal(240f / 450f, Hud.Bar, 3);
         Assert.Equal(2, hive.currentPhase);
         RunUntil(() => Live("TheQueen(Clone)"), 10f);
         Assert.True(Live("Hive Fragments(Clone)"));
         TheQueen queen = UnityEngine.Object.FindObjectOfType<TheQueen>();
-        HitBy(ship, "HiveStinger");
+        Assert.Equal(1, HitBy("HiveStinger"));
         queen.Damage(999f);
         Assert.True(Live("SmallEnergyPickup(Clone)"));
         RunUntil(() => boss == null, 6f);
-        Assert.Equal("2300", Score);
+        Assert.Equal("2300", Hud.ScoreText);
         RunUntil(() => Logged("WAVE 1"), 10f);
         Assert.Equal(0, EngineHost.ExceptionCount);
     }
