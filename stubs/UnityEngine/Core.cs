@@ -17,7 +17,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float fixedTime { get; internal set; }
         public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
         public static float unscaledDeltaTime => unscaledDelta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -36,7 +35,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = fixedTime = levelLoadTime = scaledDelta = unscaledDelta = 0f;
+            time = unscaledTime = levelLoadTime = scaledDelta = unscaledDelta = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;

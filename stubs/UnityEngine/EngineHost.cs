@@ -255,7 +255,6 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.inFixedStep = true;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Call("FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
                 Tick(Phase.Fixed);

@@ -236,8 +236,6 @@ namespace UnityEngine
             return cache[key] = parameterless;
         }
 
-        internal static bool Has(Type type, string name) => Find(type, name, false, null) != null;
-
         internal static bool Call(MonoBehaviour target, string name, object argument)
         {
             MethodInfo m = Find(target.GetType(), name, argument != null, argument);
