@@ -477,14 +477,18 @@ public class LaughingDevil : Boss
 
     IEnumerator Die()
     {
+        // The running phase ends with the boss, so it cannot fade the boss back in or start another.
+        StopCoroutine(phase);
         FadeOutHealthBar();
         FadeOutBossMusic();
         StartCoroutine("FadeOutDemonFire");
         ExplosionManager explosionManager = FindObjectOfType<ExplosionManager>();
         explosionManager.SpawnExplosion(transform.position, 15, 0.4f, sr.material.GetColor("_FlashColor"));
         bodyParticles.Stop();
-        // Assumes Phase3 has run; demonFireParticlesSpawned is only set there.
-        demonFireParticlesSpawned.Stop();
+        // The demon fire is only spawned in Phase3, so a boss killed before it has none to stop.
+        if (demonFireParticlesSpawned) {
+            demonFireParticlesSpawned.Stop();
+        }
 
         rightHand.KillHand();
         leftHand.KillHand();
@@ -502,7 +506,9 @@ public class LaughingDevil : Boss
         // Five seconds lets the fades, explosion and demon fire audio fade finish before this
         // object and the fire are destroyed.
         yield return new WaitForSeconds(5f);
-        Destroy(demonFireParticlesSpawned.gameObject);
+        if (demonFireParticlesSpawned) {
+            Destroy(demonFireParticlesSpawned.gameObject);
+        }
         Destroy(this.gameObject);
     }
 }

@@ -102,6 +102,24 @@ public class MediumBossTests
     }
 
     [Fact]
+    public void GojinKilledInItsFirstPhaseStopsThereAndDies()
+    {
+        LaughingDevil devil = StartBossWave<LaughingDevil>(m => m.gojin, 4);
+        RunUntil(() => devil.GetComponent<Collider2D>().enabled, 5f);
+        Harness.Run(1.5f);
+        Vector3 position = devil.transform.position;
+        float score = Hud.Score;
+        devil.Damage(devil.health);
+        Harness.Run(4f);
+        Assert.Equal(position, devil.transform.position);
+        Assert.Equal("Phase1", devil.phase);
+        Assert.Equal(score + devil.score, Hud.Score);
+        RunUntil(() => !devil, 2f);
+        RunUntil(() => Logged("WAVE 1"), 2f);
+        Assert.Equal(0, EngineHost.ExceptionCount);
+    }
+
+    [Fact]
     public void FelSwitchesToItsLegsAtTwoHundredAndFiftyAndDies()
     {
         Fel fel = StartBossWave<Fel>(m => m.fel, 7);
