@@ -39,9 +39,8 @@ public class DeathCometSwordProjectile : MonoBehaviour
             Vector3 posP = player.transform.position;
             posP = new Vector3(posP.x, posP.y, posP.z);
             transform.LookAt2D(posP);
-            // Centres the trail's random spread on the sword's direction; rotation.z is a
-            // quaternion component, not degrees.
-            swordBulletTrail.m_shotList[0].m_shotObj.GetComponent<UbhRandomShot>().m_randomCenterAngle = transform.rotation.z + 90f;
+            // Centres the trail's random spread on the sword's angle in degrees, turned by 90.
+            swordBulletTrail.m_shotList[0].m_shotObj.GetComponent<UbhRandomShot>().m_randomCenterAngle = transform.eulerAngles.z + 90f;
             swordBulletTrail.StartShotRoutine();
             StartCoroutine("ScaleUp");
             StartCoroutine("Die");
@@ -59,7 +58,7 @@ public class DeathCometSwordProjectile : MonoBehaviour
         // Pushes along the sword's own right axis, so its rotation must be set before this call.
         rb.AddForce(transform.right * force);
         audio[FLY].Play();
-        swordBulletTrail.m_shotList[0].m_shotObj.GetComponent<UbhRandomShot>().m_randomCenterAngle = transform.rotation.z + 90f;
+        swordBulletTrail.m_shotList[0].m_shotObj.GetComponent<UbhRandomShot>().m_randomCenterAngle = transform.eulerAngles.z + 90f;
         swordBulletTrail.StartShotRoutine();
         StartCoroutine("Die");
     }

@@ -26,9 +26,8 @@ public class SwirlingVortex : MonoBehaviour
             offsetZRot = -offsetZRot;
         }
 
-        // rotation.z is a quaternion component, not an angle, so this does not keep the LookAt2D
-        // heading in degrees.
-        transform.rotation = Quaternion.Euler(0.0f, 0.0f, Mathf.Rad2Deg * transform.rotation.z + offsetZRot);
+        // Keeps the LookAt2D heading in degrees and adds the offset to it.
+        transform.rotation = Quaternion.Euler(0.0f, 0.0f, transform.eulerAngles.z + offsetZRot);
 
         StartCoroutine("Die");
     }

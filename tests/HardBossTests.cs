@@ -69,6 +69,27 @@ public class HardBossTests
     }
 
     [Fact]
+    public void TheDeathCometsSwordsTrailTheirBulletsBehindThem()
+    {
+        Harness.Start("Final Endless Mode");
+        UnityEngine.Object.FindObjectOfType<EndlessMode>().enabled = false;
+        Ship.transform.position = new Vector3(-1f, -1f, 0f);
+        DeathComet comet = Prefabs.DeathCometBoss.GetComponent<DeathCometManager>().deathComet
+            .GetComponent<DeathComet>().realDeathComet.GetComponent<DeathComet>();
+        GameObject sword = UnityEngine.Object.Instantiate(comet.cross.GetComponent<DeathCometCross>().sword, new Vector3(1f, 1.5f, 0f), Quaternion.identity);
+        GameObject tinySword = UnityEngine.Object.Instantiate(comet.deathCometTinySword, new Vector3(1f, 1.5f, 0f), Quaternion.Euler(0f, 0f, 200f));
+        Harness.Run(0.1f);
+        tinySword.GetComponent<DeathCometSwordProjectile>().StartTinySwordMovement();
+        Harness.Run(0.2f);
+        foreach (GameObject flying in new[] { sword, tinySword })
+        {
+            Vector2 heading = flying.GetComponent<Rigidbody2D>().velocity.normalized;
+            Vector2 trail = Quaternion.Euler(0f, 0f, flying.GetComponentInChildren<UbhRandomShot>().m_randomCenterAngle) * Vector3.up;
+            Assert.True(Vector2.Dot(heading, trail) < -0.99f, flying.name);
+        }
+    }
+
+    [Fact]
     public void TheHiveSendsItsSwarmThenBreaksOpenForTheQueenWhoseDeathEndsTheBossWave()
     {
         Player ship = StartBossWave(manager => manager.theHive, 3);
