@@ -338,6 +338,12 @@ public class VakternEye : Boss
         // Spawn special shots
         foreach (Vector2 location in vakternShotDropSpawnLocations)
         {
+            // A dead eye drops no more shots, as in the other forms' spawn loops.
+            if (isDead)
+            {
+                break;
+            }
+
             // The drop points are world positions, not offsets from the eye; each one also spawns
             // a copy mirrored across x = 0.
             var newVakternShot = Instantiate(vakternShotObj, new Vector3(-location.x, location.y, 0f), Quaternion.identity).GetComponent<VakternShot>();

@@ -87,6 +87,17 @@ public class EasyBossTests
     }
 
     [Fact]
+    public void VakternKilledInItsThirdFormDropsNoMoreShots()
+    {
+        VakternEye eye = Fight<VakternEye>(3, m => m.vaktern, "Vaktern");
+        RunUntil(() => eye.form3ShotCtrl.shooting, 20f);
+        VakternShot[] before = Object.FindObjectsOfType<VakternShot>();
+        eye.SendMessage("Damage", eye.health);
+        Harness.Run(3f);
+        Assert.All(Object.FindObjectsOfType<VakternShot>(), shot => Assert.Contains(shot, before));
+    }
+
+    [Fact]
     public void BullFrogPhaseOneGivesWayToPhaseTwoWhoseDeathEndsTheWave()
     {
         BullFrogPhase1 phase1 = Fight<BullFrogPhase1>(1, m => m.buddy, "Buddy");
