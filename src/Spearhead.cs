@@ -47,8 +47,11 @@ public class Spearhead : Enemy
             yield return new WaitForSeconds(0.01f);
         }
 
-        // Runs after death as well, so a dead spearhead may be destroyed before Death finishes.
-        Destroy(gameObject);
+        // A dead spearhead is left to Death, which removes it after its animation.
+        if (!isDead)
+        {
+            Destroy(gameObject);
+        }
     }
 
     public override void Damage(float damage)

@@ -44,6 +44,11 @@ public class HardBossTests
         RunUntil(() => comet.phase == 2, 10f);
         RunUntil(() => Live("Spearhead(Clone)") && Live("Tentacle(Clone)"), 3f);
         Assert.True(Live("PsychedelicParticleManager(Clone)"));
+        Spearhead spearhead = UnityEngine.Object.FindObjectOfType<Spearhead>();
+        spearhead.Damage(3f);
+        Harness.Run(0.2f);
+        Assert.True(spearhead != null && spearhead.GetComponent<Animator>().GetBool("isDead"));
+        RunUntil(() => spearhead == null, 0.3f);
         GameObject tentacle = GameObject.Find("Tentacle(Clone)");
         tentacle.GetComponentsInChildren<TentacleNode>().Last().Damage(1f);
         Harness.Run(3f);
