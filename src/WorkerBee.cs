@@ -74,6 +74,7 @@ public class WorkerBee : Enemy {
         animator.SetBool("isDead", true);
         rb.velocity = Vector2.zero;
         HandleWeaponPickups(dropRate, 1);
+        HandleScore(score);
         screenShake.TriggerShake(0.3f, 0.018f);
         yield return new WaitForSeconds(.333f);
         sr.enabled = false;

@@ -105,6 +105,9 @@ public class HardBossTests
         Assert.Equal(2.5f, boss.transform.position.y);
         RunUntil(() => Live("WorkerBee(Clone)") && Live("Wasp(Clone)"), 6f);
         Assert.Equal(1, HitBy("HiveStinger"));
+        WorkerBee bee = UnityEngine.Object.FindObjectOfType<WorkerBee>();
+        bee.Damage(3f);
+        Assert.Equal(bee.score, Hud.Score);
         RunUntil(() =>
         {
             foreach (Wasp wasp in UnityEngine.Object.FindObjectsOfType<Wasp>())
@@ -125,7 +128,7 @@ public class HardBossTests
         queen.Damage(999f);
         Assert.True(Live("SmallEnergyPickup(Clone)"));
         RunUntil(() => boss == null, 6f);
-        Assert.Equal("2300", Hud.ScoreText);
+        Assert.Equal("2400", Hud.ScoreText);
         RunUntil(() => Logged("WAVE 1"), 10f);
         Assert.Equal(0, EngineHost.ExceptionCount);
     }

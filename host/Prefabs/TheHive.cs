@@ -73,6 +73,7 @@ public static partial class Prefabs
         bee.wings = Sprite(Object("Wings", go.transform));
         bee.speed = 1.2f;
         bee.deathTime = 5f;
+        bee.score = 100f;
         bee.dropRate = 10f;
         return go;
     });
