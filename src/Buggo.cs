@@ -256,8 +256,9 @@ public class Buggo : Enemy
         { 
             StartCoroutine(Flash());
         }
-        else
+        else if (!isDead)
         {
+            isDead = true;
             StartCoroutine(ExplodeAllSegments());
             StartCoroutine(theHive.Death(transform.position));
 

@@ -56,6 +56,7 @@ public class Stinger : MonoBehaviour {
         // Particle fade-out and the death volley run side by side, and both must finish before
         // this ends.
         yield return new WaitForAll(new IEnumerator[] { StopParticles(), FireBulletsOnDeath() });
+        Destroy(gameObject);
     }
 
     IEnumerator DestroyStinger(float waitTime = 0) {
