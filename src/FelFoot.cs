@@ -171,6 +171,7 @@ public class FelFoot : MonoBehaviour {
         }
 
         Instantiate(felBlank, transform.position, Quaternion.identity);
+        Destroy(legObjectPool);
         Destroy(gameObject);
     }
 

@@ -399,14 +399,17 @@ public class OgreHand : Enemy
     }
 
     /// <summary>
-    /// Called by the boss on its defeat. It skips the health check, so pickups and score are still
-    /// granted.
+    /// Called by the boss on its defeat. It skips the health check, so a living hand still grants
+    /// its pickups and score; a hand already dying is left to its own Die.
     /// </summary>
     public void KillHand()
     {
         Debug.Log("kill this hand");
-        isDead = true;
-        StartCoroutine("Die");
+        if (!isDead)
+        {
+            isDead = true;
+            StartCoroutine("Die");
+        }
     }
 
     IEnumerator Die()

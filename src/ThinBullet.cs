@@ -36,6 +36,10 @@ public class ThinBullet : MonoBehaviour {
     }
 
     private void OnCollisionEnter2D(Collision2D collision) {
+        // Only the first contact counts; later ones come before the collider is off.
+        if (isDead) {
+            return;
+        }
         // An empty optionalTag matches nothing, so by default only Player and Ally take damage.
         if (validTags.Contains(collision.gameObject.tag) || (
             optionalTag.Length > 0

@@ -30,12 +30,11 @@ public class VakternLightning : MonoBehaviour
         // random from formShocks.
         yield return new WaitForSeconds(Random.Range(0.1f, maxShockWaitTime));
 
-        animator.SetTrigger(formShocks[Random.Range(0, formShocks.Count)]);
-
-        // The shock chain stops for good once the eye dies or changingForms is set; nothing shown
-        // restarts it.
+        // The shock chain stops for good, with no last shock, once the eye dies or changingForms
+        // is set; nothing shown restarts it.
         if (!eye.isDead && !eye.changingForms)
         {
+            animator.SetTrigger(formShocks[Random.Range(0, formShocks.Count)]);
             StartCoroutine(Shock());
         }
     }
