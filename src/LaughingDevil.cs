@@ -477,7 +477,8 @@ public class LaughingDevil : Boss
 
     IEnumerator Die()
     {
-        // The running phase ends with the boss, so it cannot fade the boss back in or start another.
+        // The running phase ends with the boss, so it cannot fade the boss back in or start
+        // another.
         StopCoroutine(phase);
         FadeOutHealthBar();
         FadeOutBossMusic();
