@@ -116,8 +116,9 @@ public class GuppyOption : GuppyObject
         // navigation while waiting for a key.
         if(isRebindableControl)
         {
-            // Both values come from Update's scan and stay null if no binding of bindingType has
-            // been found.
+            // Both values come from Update's scan; currentBinding stays null if no binding of
+            // bindingType has been found, and the new binding is then added.
+            savedBindings = cromeActions.Save();
             rebindableAction.ListenForBindingReplacing(currentBinding);
             guppyChild.SetText("_____");
             tooltip.text = string.Empty;
@@ -127,8 +128,8 @@ public class GuppyOption : GuppyObject
             // Assignment replaces handlers left by any other option, since ListenOptions belongs
             // to the shared action set.
             cromeActions.ListenOptions.OnBindingAdded = (action, binding) => {
-                // A binding from another source type is refused for this slot, and listening
-                // stops.
+                // A binding from another source type is refused for this slot: the bindings go
+                // back to what they were before listening, and listening stops.
                 if(bindingType == binding.BindingSourceType)
                 {
                     Debug.Log("[NEW BINDING ADDED FOR] " + action.Name + " - " + binding.Name);
@@ -140,6 +141,7 @@ public class GuppyOption : GuppyObject
                     PlayerPrefs.SetString("CromeBindings", savedBindings);
                 } else 
                 {
+                    cromeActions.Load(savedBindings);
                     rebindableAction.StopListeningForBinding();
                     tooltip.text = "Unable to set " + binding.BindingSourceType + " as " + bindingType.ToString();
                 }
@@ -198,11 +200,11 @@ public class GuppyOption : GuppyObject
                 {
                     if(actionName == action.Name)
                     {
+                        rebindableAction = action;
                         foreach(var binding in action.Bindings)
                         {
                             if(bindingType == binding.BindingSourceType)
                             {
-                                rebindableAction = action;
                                 currentBinding = binding;
                                 guppyChild.SetText(binding.Name);
                             }

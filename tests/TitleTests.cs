@@ -204,6 +204,20 @@ public class TitleTests
     }
 
     [Fact]
+    public void AnActionWithNoKeyTakesOneAndAPadButtonOnAKeyRowChangesNothing()
+    {
+        string prefs = Path.GetTempFileName();
+        File.WriteAllText(prefs, "s\tCromeBindings\tFire\\tAction3\n");
+        StartTitle(prefs);
+        OpenControls();
+        Keys("Return", "Options");
+        Assert.Equal("Unable to set DeviceBindingSource as KeyBindingSource", Shown("Fire tooltip"));
+        Keys("Return", "V");
+        Assert.Equal("V", Shown("Fire value"));
+        Assert.Contains("Fire\tAction3\tV\n", PlayerPrefs.GetString("CromeBindings"));
+    }
+
+    [Fact]
     public void HardcoreAndEndlessSetTheModeAndLoadFinalEndlessMode()
     {
         StartTitle();
