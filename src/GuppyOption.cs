@@ -84,6 +84,7 @@ public class GuppyOption : GuppyObject
         {
             yield return new WaitForSeconds(forceWait);
             SceneManager.LoadScene(sceneToSwitchTo);
+            yield break;
         }
         
         // Without forceWait the load is still deferred until the coroutine resumes.
