@@ -65,6 +65,9 @@ public class Cyclops3 : Enemy {
         while (isDead == false) {
             // Waits 1 to 4 seconds before each volley, so the first volley is never immediate.
             yield return new WaitForSeconds(UnityEngine.Random.Range(1f, 4f));
+            if (isDead) {
+                break;
+            }
             // One random angle is used for both spreads, e.g. mod 20 gives shots at +20 and -20
             // degrees, mirrored about the vertical.
             float mod = UnityEngine.Random.Range(10f, 30f);

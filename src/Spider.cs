@@ -63,6 +63,9 @@ public class Spider : Enemy {
                 // Each egg is given a random value in ±0.899.
                 egg.SendMessage("Init", Random.Range(-0.899f, 0.899f));
                 yield return new WaitForSeconds(0.1f);
+                if (isDead) {
+                    yield break;
+                }
             }
 
             animator.SetBool("isShooting", false);

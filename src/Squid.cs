@@ -62,9 +62,10 @@ public class Squid : Enemy {
 
         animator.SetBool ("isShooting", true);
 
-        // Random.Range with ints excludes the upper bound, so this fires 5 to 7 shots.
+        // Random.Range with ints excludes the upper bound, so this fires 5 to 7 shots, fewer if the
+        // squid is killed during the volley.
         int shots = UnityEngine.Random.Range (5, 8);
-        for (int i = 0; i < shots; i++) {
+        for (int i = 0; i < shots && !isDead; i++) {
             float mod = UnityEngine.Random.Range (-12f, 12f);
             Instantiate (spread, transform.position, Quaternion.Euler (0f, 0f, mod));
             sounds [1].Play ();

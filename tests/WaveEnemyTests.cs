@@ -99,6 +99,31 @@ public class WaveEnemyTests
     }
 
     [Fact]
+    public void AKilledSpiderSquidOrCyclopsFiresNoMore()
+    {
+        StartQuiet();
+        GameObject afterDeath = EngineHost.Prefab("AfterDeath", () => new GameObject("AfterDeath"));
+        Spider spider = Prefabs.Place(Prefabs.Spider, 0.5f, 0.7f).GetComponent<Spider>();
+        Squid squid = Prefabs.Place(Prefabs.Squid, -0.5f, 1f).GetComponent<Squid>();
+        RunUntil(() => spider.GetComponent<Animator>().GetBool("isShooting"), 5f);
+        spider.Damage(99f);
+        spider.spiderEgg = afterDeath;
+        RunUntil(() => squid.GetComponent<Animator>().GetBool("isShooting"), 10f);
+        squid.Damage(99f);
+        squid.spread = afterDeath;
+        // A cyclops waits 1 to 4 s before each volley: of forty killed 0.1 s apart, some die just before one.
+        var cyclopes = Enumerable.Range(0, 40).Select(i => Prefabs.Place(Prefabs.Cyclops3, -1.2f + 0.06f * i, 1f).GetComponent<Cyclops3>()).ToList();
+        foreach (Cyclops3 cyclops in cyclopes)
+        {
+            Harness.Run(0.1f);
+            cyclops.Damage(5f);
+            cyclops.spread = afterDeath;
+        }
+        Harness.Run(0.5f);
+        Assert.Equal(0, Count("AfterDeath(Clone)"));
+    }
+
+    [Fact]
     public void EnemyBulletsAndTheEnemyLaserHurtTheShip()
     {
         Player ship = StartQuiet();
