@@ -1,9 +1,12 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class CoroutineService : MonoBehaviour
 {
   private static MonoBehaviour instance;
+  // Each running routine's wrapper, the coroutine that the host really runs.
+  private static Dictionary<IEnumerator, IEnumerator> wrappers = new Dictionary<IEnumerator, IEnumerator>();
 
   /// <summary>
   /// Creates the host object on first use. Unity's null check is also true for a destroyed host, so
@@ -15,6 +18,8 @@ public class CoroutineService : MonoBehaviour
     {
       if (instance == null)
       {
+        // The wrappers of a destroyed host were stopped with it.
+        wrappers.Clear();
         GameObject obj = new GameObject("CoroutineService");
         instance = obj.AddComponent<CoroutineService>();
       }
@@ -24,15 +29,18 @@ public class CoroutineService : MonoBehaviour
 
   public static Coroutine StartCoroutine(IEnumerator routine)
   {
-    return Instance.StartCoroutine(Wrapper(routine));
+    // Instance is read first, so a new host's clearing comes before the wrapper is kept.
+    return Instance.StartCoroutine(wrappers[routine] = Wrapper(routine));
   }
 
   public static void StopCoroutine(IEnumerator coroutine)
   {
-    // A null routine is ignored.
-    if (coroutine != null)
+    // A null routine, or one not running here, is ignored.
+    IEnumerator wrapper;
+    if (coroutine != null && wrappers.TryGetValue(coroutine, out wrapper))
     {
-      Instance.StopCoroutine(coroutine);
+      wrappers.Remove(coroutine);
+      Instance.StopCoroutine(wrapper);
     }
   }
 
@@ -50,5 +58,6 @@ public class CoroutineService : MonoBehaviour
       }
       yield return routine.Current;
     }
+    wrappers.Remove(routine);
   }
 }

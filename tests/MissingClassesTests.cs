@@ -1,3 +1,4 @@
+using System.Collections;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -140,6 +141,29 @@ public class MissingClassesTests
         Assert.Equal("500,AAA;300,BBB", PlayerPrefs.GetString(DemoLeaderboard.PrefsKey));
         Assert.Equal("1. AAA 500", board.entryTexts[0].text);
         Assert.Equal("", board.entryTexts[2].text);
+    }
+
+    [Fact]
+    public void TheCoroutineServiceStopsARoutineItStarted()
+    {
+        TestScene.Load(() => { });
+        int steps = 0;
+        IEnumerator Step()
+        {
+            while (true)
+            {
+                steps++;
+                yield return null;
+            }
+        }
+        IEnumerator routine = Step();
+        CoroutineService.StartCoroutine(routine);
+        Harness.Run(0.1f);
+        CoroutineService.StopCoroutine(routine);
+        int stoppedAt = steps;
+        Harness.Run(0.1f);
+        Assert.True(stoppedAt > 0);
+        Assert.Equal(stoppedAt, steps);
     }
 
     [Fact]
