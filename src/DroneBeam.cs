@@ -60,6 +60,7 @@ public class DroneBeam : MonoBehaviour
                 collision.gameObject.SendMessage("Damage", 1f);
             }
 
+            StopCoroutine("DroneBeamDie");
             StartCoroutine("Death");
         }
     }
