@@ -48,9 +48,9 @@ public class Enemy : MonoBehaviour {
 
     private void GetInheritedPlayer()
     {
-        // Throws if no object named "Player" exists, so the null check that follows never sees a
-        // missing object.
-        inheritedPlayer = GameObject.Find("Player").GetComponent<Player>();
+        // With no object named "Player", inheritedPlayer is null and no pickup is dropped.
+        GameObject player = GameObject.Find("Player");
+        inheritedPlayer = player ? player.GetComponent<Player>() : null;
     }
 
     private string HandleWeaponType()
