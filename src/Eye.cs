@@ -102,6 +102,8 @@ public class Eye : Enemy {
         }
         circle.enabled = true;
         if (isAngry == true) {
+            // A replayed fade-in restarts the attack loop rather than adding a second one.
+            StopCoroutine("AttackPlayer");
             StartCoroutine("AttackPlayer");
             // Angry eyes get a random speed and period, so groups of them drift out of step.
             speed = UnityEngine.Random.Range(0.0005f, 0.0015f);
