@@ -10,10 +10,10 @@ public class Laser : MonoBehaviour
 {
     protected bool isDead;
     /// <summary>
-    /// Update destroys the object once this passes, even if the Death animation started by LaserDie
-    /// has not finished.
+    /// Update destroys the object once this passes, after the Death animation that LaserDie starts at
+    /// deathTime (0.25 s) has played.
     /// </summary>
-    protected float lifespan = 1.5f;                    //The laser will destroy itself after this time (secs)
+    protected float lifespan = 1.75f;                   //The laser will destroy itself after this time (secs)
     public float speed = 5;                             //This is the speed of the laser
     public float deathTime = 1.5f;                      //When it doesn't hit anything, the laser will be destroyed after this much time
     public float damage = 1f;                           //Amount of damage the laser does to its target
@@ -143,7 +143,9 @@ public class Laser : MonoBehaviour
     private IEnumerator LaserDie()
     {
         yield return new WaitForSeconds(deathTime);
-        StartCoroutine("Death");
+        // A laser that has hit is already in its Death.
+        if (!isDead)
+            StartCoroutine("Death");
     }
 
     //Before destroying the gamobject, we disable the collision so it doesn't damage anything else, we stop the rigidbody2's movement, and finally play the death/hit animation
@@ -160,8 +162,6 @@ public class Laser : MonoBehaviour
         //We just pick a random death animation from 1-3
         animator.SetBool("isDead" + Random.Range(1, 4), true);
         sr.flipY = (Random.Range(0, 2) == 0) ? false : true;
-        // If LaserDie and a hit both start Death, it can run twice; each run ends by destroying
-        // the object.
         circle.enabled = false;     //So it's no longer a trigger and cannot collide with anything
         rb.velocity = Vector3.zero; //So the laser stops moving
 
