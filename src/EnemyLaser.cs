@@ -31,10 +31,11 @@ public class EnemyLaser : MonoBehaviour {
     {
         if (isFiring || isPreFiring)
         {
-            // Without a hit, hit.point is zero, so the line is drawn to the world origin.
+            // Without a hit, hit.point is zero, so the line is drawn 10 units along the laser
+            // instead, past the screen's edge.
             RaycastHit2D hit = Physics2D.Raycast(transform.position, transform.up, Mathf.Infinity, mask);
             lr.SetPosition(0, transform.position);
-            lr.SetPosition(1, hit.point);
+            lr.SetPosition(1, hit.collider ? (Vector3)hit.point : transform.position + transform.up * 10f);
             HandleCollision(hit);
             lr.enabled = true;
         }
