@@ -36,6 +36,7 @@ public class SpiderEgg : Enemy {
     rb.AddForce (new Vector3 (x, -1f, 0f) * force);
 
     StartCoroutine ("Spawn");
+    StartCoroutine ("DeathCountdown");
   }
 
   IEnumerator Spawn () {
