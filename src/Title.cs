@@ -160,9 +160,11 @@ public class Title : MonoBehaviour
 
 	private IEnumerator MusicFadeOut ()
 	{
+		// Fades from the volume the music is at, not from full volume.
+		float volume = this.music.volume;
 		for (int i = 10; i >= 0; i--)
 		{
-			this.music.volume = this.fadeRate * (float)i;
+			this.music.volume = volume * this.fadeRate * (float)i;
 			yield return new WaitForSeconds (0.1f);
 		}
 		yield break;
