@@ -78,7 +78,7 @@ public class Spread : MonoBehaviour
             collision.gameObject.SendMessage("Damage");
         }
         isDead = true;
-        Destroy(gameObject);
+        Destroy(destroyParent != null ? destroyParent : gameObject);
     }
 
     private IEnumerator Die()
