@@ -154,9 +154,11 @@ public class Nibiru : Enemy
     public override void Damage(float damage)
     {
         health -= damage;
-        // The killing blow awards score and advances the level, wrapping from 3 back to 1.
-        if (health <= 0)
+        // The killing blow awards score and advances the level, wrapping from 3 back to 1; isDead
+        // keeps a later hit in the same frame from doing it again.
+        if (health <= 0 && !isDead)
         {
+            isDead = true;
             Destroy(healthBar);
             GameVarsObject.Score += score;
             if (GameVarsObject.Level < 3)

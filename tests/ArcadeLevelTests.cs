@@ -61,10 +61,14 @@ public class ArcadeLevelTests
             Harness.Run(0.1f);
             Transform shield = GameObject.Find("Nibiru").transform.Find("Shield" + level + "(Clone)");
             Assert.Equal(1 + 2 * level, shield.GetComponentsInChildren<Block>().Length);
+            int score = GameVarsObject.Score;
+            // Two hits in the frame of its death count once.
+            Kill("Nibiru");
             Kill("Nibiru");
             Harness.Run(0.1f);
             Assert.Null(GameObject.Find("Nibiru"));
             Assert.Equal(level % 3 + 1, GameVarsObject.Level);
+            Assert.Equal(score + 200, GameVarsObject.Score);
         }
     }
 
