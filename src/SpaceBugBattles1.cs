@@ -19,6 +19,7 @@ public class SpaceBugBattles1 : MonoBehaviour {
 	private bool phase3 = false;
 	private bool phase4 = false;
 	private bool sceneEnd = false;
+	private int cyclopsRowsSpawned = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -28,12 +29,13 @@ public class SpaceBugBattles1 : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Phases advance in order once no clone of the current enemy types is left in the scene.
+		// Phases advance in order once the current enemy types have all spawned and no clone of
+		// them is left in the scene.
 		// The check runs every frame, so each phase change starts its spawns exactly once.
 		if (phase1) {
 			// Finding the objects by name depends on the "(Clone)" suffix Unity adds to
 			// instantiated prefabs.
-			if (!(GameObject.Find ("Cyclops1(Clone)"))) {
+			if (cyclopsRowsSpawned == 3 && !(GameObject.Find ("Cyclops1(Clone)"))) {
 				if (!(GameObject.Find ("Cyclops2(Clone)"))) {
 					phase1 = false;
 					phase2 = true;
@@ -89,6 +91,7 @@ public class SpaceBugBattles1 : MonoBehaviour {
 			} else {
 				SpawnCyclopes (cyclops2, 0.5f * i);
 			}
+			cyclopsRowsSpawned++;
 			yield return new WaitForSeconds (4f);
 		}
 	}

@@ -42,9 +42,16 @@ public class ArcadeLevelTests
     public void WhenNoCyclopsIsLeftTheSquidsCome()
     {
         Harness.Start("Game");
+        Harness.Ship.lives = 99;
         Harness.Run(0.1f);
         Assert.Equal(3, Object.FindObjectsOfType<Cyclops1>().Length);
         Assert.Null(GameObject.Find("Squid(Clone)"));
+        // A row cleared before the next one comes does not end the cyclops phase.
+        Kill("Cyclops1(Clone)");
+        Kill("Cyclops2(Clone)");
+        Harness.Run(3.9f);
+        Assert.Null(GameObject.Find("Squid(Clone)"));
+        Harness.Run(4.1f);
         Kill("Cyclops1(Clone)");
         Kill("Cyclops2(Clone)");
         Harness.Run(0.5f);
