@@ -20,6 +20,7 @@ public class SpaceBugBattles1 : MonoBehaviour {
 	private bool phase4 = false;
 	private bool sceneEnd = false;
 	private int cyclopsRowsSpawned = 0;
+	private int squidSpawned = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -43,7 +44,7 @@ public class SpaceBugBattles1 : MonoBehaviour {
 				}
 			}
 		} else if (phase2) {
-			if (!(GameObject.Find ("Squid(Clone)"))) {
+			if (squidSpawned == 12 && !(GameObject.Find ("Squid(Clone)"))) {
 				phase2 = false;
 				phase3 = true;
 				SpawnDonuts (1);
@@ -112,6 +113,7 @@ public class SpaceBugBattles1 : MonoBehaviour {
 	private IEnumerator SpawnAllSquid() {
 		for (int i = 0; i < 12; i++) {
 			SpawnSquid(Random.Range (-1.15f, 1.15f), Random.Range (1.35f, 1.45f));
+			squidSpawned++;
             // The gap shrinks by 0.01 seconds per squid, from 2.5 down to 2.39.
             yield return new WaitForSeconds (2.5f - 0.01f * i);
 		}

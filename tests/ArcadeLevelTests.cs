@@ -56,6 +56,10 @@ public class ArcadeLevelTests
         Kill("Cyclops2(Clone)");
         Harness.Run(0.5f);
         Assert.NotNull(GameObject.Find("Squid(Clone)"));
+        // Nor does a squid killed before the next one comes end the squid phase.
+        Kill("Squid(Clone)");
+        Harness.Run(0.5f);
+        Assert.Null(GameObject.Find("Donut(Clone)"));
     }
 
     [Fact]
