@@ -26,14 +26,14 @@ public class StarField : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		currentTime = Time.time;
+		currentTime = Time.timeSinceLevelLoad;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		// Spawn times are compared to Time.time, which counts from application start, not from
-		// scene load.
-		currentTime = Time.time;
+		// Spawn times are compared to the time since the scene loaded, so a reload or a load
+		// after a menu keeps the schedule.
+		currentTime = Time.timeSinceLevelLoad;
 		SpawnSuns();
 		SpawnEnemies ();
 	}

@@ -143,6 +143,15 @@ public class ArcadeLevelTests
         Assert.Equal(0, EngineHost.ExceptionCount);
         Harness.Run(0.6f);
         Assert.NotNull(GameObject.Find("Drill Formation(Clone)"));
+
+        // Loaded again, the level keeps its times from its own load.
+        UnityEngine.SceneManagement.SceneManager.LoadScene("StarField");
+        Harness.Run(0.3f);
+        Assert.Null(GameObject.Find("SmallSun(Clone)"));
+        Assert.Null(GameObject.Find("Cyclops1(Clone)"));
+        Harness.Run(0.9f);
+        Assert.NotNull(GameObject.Find("SmallSun(Clone)"));
+        Assert.NotNull(GameObject.Find("Cyclops1(Clone)"));
     }
 
     [Fact]
