@@ -53,6 +53,7 @@ public class SpaceBug : Enemy
             animator.SetBool("isDead", true);
             box.enabled = false;
             StartCoroutine("Death");
+            isDead = true;
             return;
         }
     }
