@@ -56,7 +56,7 @@ public class SquidHeart : Enemy
         Vector3 startPosition = transform.position;
 
         // Polls every 0.05 seconds; if the heart already sits at origin, distance is zero and the
-        // fraction is not a number, which never compares below 1, so the loop exits at once.
+        // fraction is taken as 1, so the loop exits at once.
         while (MoveTo(startPosition, origin, startTime, 0.5f, distance) < 1)
         {
             yield return new WaitForSeconds(0.05f);
@@ -75,7 +75,7 @@ public class SquidHeart : Enemy
     float MoveTo(Vector3 startPosition, Vector3 moveHere, float startTime, float moveSpeed, float distance)
     {
         float distCovered = (Time.time - startTime) * moveSpeed;
-        float fracJourney = distCovered / distance;
+        float fracJourney = distance > 0 ? distCovered / distance : 1;
         transform.position = Vector3.Lerp(startPosition, moveHere, fracJourney);
         return fracJourney;
     }
