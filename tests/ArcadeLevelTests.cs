@@ -42,13 +42,24 @@ public class ArcadeLevelTests
     public void WhenNoCyclopsIsLeftTheSquidsCome()
     {
         Harness.Start("Game");
+        Harness.Ship.lives = 99;
         Harness.Run(0.1f);
         Assert.Equal(3, Object.FindObjectsOfType<Cyclops1>().Length);
         Assert.Null(GameObject.Find("Squid(Clone)"));
+        // A row cleared before the next one comes does not end the cyclops phase.
+        Kill("Cyclops1(Clone)");
+        Kill("Cyclops2(Clone)");
+        Harness.Run(3.9f);
+        Assert.Null(GameObject.Find("Squid(Clone)"));
+        Harness.Run(4.1f);
         Kill("Cyclops1(Clone)");
         Kill("Cyclops2(Clone)");
         Harness.Run(0.5f);
         Assert.NotNull(GameObject.Find("Squid(Clone)"));
+        // Nor does a squid killed before the next one comes end the squid phase.
+        Kill("Squid(Clone)");
+        Harness.Run(0.5f);
+        Assert.Null(GameObject.Find("Donut(Clone)"));
     }
 
     [Fact]
@@ -61,10 +72,14 @@ public class ArcadeLevelTests
             Harness.Run(0.1f);
             Transform shield = GameObject.Find("Nibiru").transform.Find("Shield" + level + "(Clone)");
             Assert.Equal(1 + 2 * level, shield.GetComponentsInChildren<Block>().Length);
+            int score = GameVarsObject.Score;
+            // Two hits in the frame of its death count once.
+            Kill("Nibiru");
             Kill("Nibiru");
             Harness.Run(0.1f);
             Assert.Null(GameObject.Find("Nibiru"));
             Assert.Equal(level % 3 + 1, GameVarsObject.Level);
+            Assert.Equal(score + 200, GameVarsObject.Score);
         }
     }
 
@@ -128,6 +143,15 @@ public class ArcadeLevelTests
         Assert.Equal(0, EngineHost.ExceptionCount);
         Harness.Run(0.6f);
         Assert.NotNull(GameObject.Find("Drill Formation(Clone)"));
+
+        // Loaded again, the level keeps its times from its own load.
+        UnityEngine.SceneManagement.SceneManager.LoadScene("StarField");
+        Harness.Run(0.3f);
+        Assert.Null(GameObject.Find("SmallSun(Clone)"));
+        Assert.Null(GameObject.Find("Cyclops1(Clone)"));
+        Harness.Run(0.9f);
+        Assert.NotNull(GameObject.Find("SmallSun(Clone)"));
+        Assert.NotNull(GameObject.Find("Cyclops1(Clone)"));
     }
 
     [Fact]
