@@ -76,9 +76,7 @@ public class HardBossTests
     [Fact]
     public void TheDeathCometsSwordsTrailTheirBulletsBehindThem()
     {
-        Harness.Start("Final Endless Mode");
-        UnityEngine.Object.FindObjectOfType<EndlessMode>().enabled = false;
-        Ship.transform.position = new Vector3(-1f, -1f, 0f);
+        StartQuiet().transform.position = new Vector3(-1f, -1f, 0f);
         DeathComet comet = Prefabs.DeathCometBoss.GetComponent<DeathCometManager>().deathComet
             .GetComponent<DeathComet>().realDeathComet.GetComponent<DeathComet>();
         GameObject sword = UnityEngine.Object.Instantiate(comet.cross.GetComponent<DeathCometCross>().sword, new Vector3(1f, 1.5f, 0f), Quaternion.identity);

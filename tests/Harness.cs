@@ -62,6 +62,18 @@ public static class Harness
         return lives - Ship.lives;
     }
 
+    /// <summary>Endless mode's scene with its director held back, so that a test places what it
+    /// needs; returns the ship.</summary>
+    public static Player StartQuiet()
+    {
+        Start("Final Endless Mode");
+        UnityEngine.Object.FindObjectOfType<EndlessMode>().enabled = false;
+        Player ship = Ship;
+        ship.lives = 99;
+        Run(0.1f);
+        return ship;
+    }
+
     /// <summary>Starts endless mode on a boss wave, no encounter, every boss of <paramref name="tier"/> the picked one and none below.</summary>
     public static void StartBossWave(BossTier tier, Func<BossManager, GameObject> boss, int seed)
     {

@@ -122,9 +122,7 @@ public class MediumBossTests
     [Fact]
     public void GojinsVortexTurnsFromTheShipByItsOffset()
     {
-        Harness.Start("Final Endless Mode");
-        UnityEngine.Object.FindObjectOfType<EndlessMode>().enabled = false;
-        Ship.transform.position = new Vector3(-1f, -1f, 0f);
+        StartQuiet().transform.position = new Vector3(-1f, -1f, 0f);
         GameObject vortex = UnityEngine.Object.Instantiate(Prefabs.SwirlingVortex, new Vector3(1f, 1f, 0f), Quaternion.identity);
         Harness.Run(0.1f);
         Assert.Equal(225f + 32f, vortex.transform.eulerAngles.z, 0.01f);

@@ -6,18 +6,6 @@ using static Harness;
 
 public class WaveEnemyTests
 {
-    /// <summary>Endless mode's scene with its director held back, so that a test places what it
-    /// needs; returns the ship.</summary>
-    static Player StartQuiet()
-    {
-        Harness.Start("Final Endless Mode");
-        Object.FindObjectOfType<EndlessMode>().enabled = false;
-        Player ship = Ship;
-        ship.lives = 99;
-        Harness.Run(0.1f);
-        return ship;
-    }
-
     /// <summary>The lowest enemy of the wave above the ship that can be hit, if any.</summary>
     static GameObject Target(GameObject wave, Player ship) =>
         wave == null ? null : wave.GetComponentsInChildren<Enemy>()
