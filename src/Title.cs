@@ -30,17 +30,17 @@ public class Title : MonoBehaviour
 
 	private void Start ()
 	{
-		this.music = base.GetComponent<AudioSource> ();
-		this.music.volume = 0.4f;
-		this.music.loop = true;
-		this.cromeController = base.GetComponent<CromeController> ();
+		music = GetComponent<AudioSource> ();
+		music.volume = 0.4f;
+		music.loop = true;
+		cromeController = GetComponent<CromeController> ();
 		// Logo and tag line start fully transparent so the first FadeIn pass is what reveals them.
-		this.logo.color = new Color (1f, 1f, 1f, 0f);
-		this.tagLine.color = new Color (1f, 1f, 1f, 0f);
+		logo.color = new Color (1f, 1f, 1f, 0f);
+		tagLine.color = new Color (1f, 1f, 1f, 0f);
 		// Both coroutines start together; Cycle waits 5 seconds before its first fade out, so
 		// FadeIn finishes first.
-		base.StartCoroutine ("FadeIn");
-		base.StartCoroutine ("Cycle");
+		StartCoroutine ("FadeIn");
+		StartCoroutine ("Cycle");
 	}
 
 	private IEnumerator MouseMovement()
@@ -64,16 +64,16 @@ public class Title : MonoBehaviour
 	/// </summary>
 	public void GetAndResetMostRecentScore ()
 	{
-		this.mostRecentScore = PlayerPrefs.GetString ("mostRecentScore");
+		mostRecentScore = PlayerPrefs.GetString ("mostRecentScore");
 		PlayerPrefs.SetString ("mostRecentScore", string.Empty);
-		this.mostRecentInitials = PlayerPrefs.GetString ("mostRecentInitials");
+		mostRecentInitials = PlayerPrefs.GetString ("mostRecentInitials");
 		PlayerPrefs.SetString ("mostRecentInitials", string.Empty);
 		// An empty or missing score just shows the existing leaderboard instead of adding an
 		// entry.
 		if (mostRecentScore != null && mostRecentScore.Length > 0)
-			this.demoLeaderboard.AddNewScore (this.mostRecentScore, this.mostRecentInitials);
+			demoLeaderboard.AddNewScore (mostRecentScore, mostRecentInitials);
 		else
-			this.demoLeaderboard.ActivateLeaderboard ();
+			demoLeaderboard.ActivateLeaderboard ();
 	}
 
 	/// <summary>
@@ -85,11 +85,11 @@ public class Title : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds (5f);
-			base.StartCoroutine ("FadeOut");
+			StartCoroutine ("FadeOut");
 			LeaderBoardFadeIn(false);
 			yield return new WaitForSeconds (6f);
 			LeaderBoardFadeOut();
-			base.StartCoroutine ("FadeIn");
+			StartCoroutine ("FadeIn");
 			LeaderBoardFadeOut ();
 		}
 	}
@@ -101,13 +101,13 @@ public class Title : MonoBehaviour
 	private void LeaderBoardFadeIn(bool isHardcore = false)
 	{
 		if (ApplicationSettings.GetDemoBuild())
-			this.demoLeaderboard.StartFadeIn();
+			demoLeaderboard.StartFadeIn();
 		else
 		{
 			if(!isHardcore)
-				this.steamLeaderboardFrontEnd.StartFadeInRegular(false);
+				steamLeaderboardFrontEnd.StartFadeInRegular(false);
 			else 
-				this.steamLeaderboardFrontEnd.StartFadeInHardcore(false);
+				steamLeaderboardFrontEnd.StartFadeInHardcore(false);
 		}
 	}
 
@@ -116,7 +116,7 @@ public class Title : MonoBehaviour
 		if (ApplicationSettings.GetDemoBuild())
 			demoLeaderboard.StartFadeOut();
 		else
-			this.steamLeaderboardFrontEnd.StartFadeOut(false);
+			steamLeaderboardFrontEnd.StartFadeOut(false);
 	}
 	private IEnumerator FadeIn ()
 	{
@@ -125,11 +125,11 @@ public class Title : MonoBehaviour
 		// fadeRate changes the final alpha.
 		for (int i = 0; i <= 10; i++)
 		{
-			this.logo.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
-			this.tagLine.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
+			logo.color = new Color (1f, 1f, 1f, fadeRate * i);
+			tagLine.color = new Color (1f, 1f, 1f, fadeRate * i);
 			yield return new WaitForSeconds (0.1f);
 		}
-		this.isReady = true;
+		isReady = true;
 		yield break;
 	}
 
@@ -137,8 +137,8 @@ public class Title : MonoBehaviour
 	{
 		for (int i = 10; i >= 0; i--)
 		{
-			this.logo.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
-			this.tagLine.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
+			logo.color = new Color (1f, 1f, 1f, fadeRate * i);
+			tagLine.color = new Color (1f, 1f, 1f, fadeRate * i);
 			yield return new WaitForSeconds (0.1f);
 		}
 		yield break;
@@ -148,11 +148,11 @@ public class Title : MonoBehaviour
 	{
 		for (int i = 10; i >= 0; i--)
 		{
-			this.logo.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
-			this.version.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
-			this.tagLine.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
-			this.twitter.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
-			this.at.color = new Color (1f, 1f, 1f, this.fadeRate * (float)i);
+			logo.color = new Color (1f, 1f, 1f, fadeRate * i);
+			version.color = new Color (1f, 1f, 1f, fadeRate * i);
+			tagLine.color = new Color (1f, 1f, 1f, fadeRate * i);
+			twitter.color = new Color (1f, 1f, 1f, fadeRate * i);
+			at.color = new Color (1f, 1f, 1f, fadeRate * i);
 			yield return new WaitForSeconds (0.1f);
 		}
 		yield break;
@@ -161,10 +161,10 @@ public class Title : MonoBehaviour
 	private IEnumerator MusicFadeOut ()
 	{
 		// Fades from the volume the music is at, not from full volume.
-		float volume = this.music.volume;
+		float volume = music.volume;
 		for (int i = 10; i >= 0; i--)
 		{
-			this.music.volume = volume * this.fadeRate * (float)i;
+			music.volume = volume * fadeRate * i;
 			yield return new WaitForSeconds (0.1f);
 		}
 		yield break;
@@ -174,7 +174,7 @@ public class Title : MonoBehaviour
 	{
 		for (int i = 0; i <= 10; i++)
 		{
-			this.blackScreen.color = new Color (0f, 0f, 0f, this.fadeRate * (float)i);
+			blackScreen.color = new Color (0f, 0f, 0f, fadeRate * i);
 			yield return new WaitForSeconds (0.1f);
 		}
 		// The scene loads only after the black screen is fully opaque, hiding the switch.
