@@ -52,7 +52,7 @@ public class Caterpillar : Enemy
         while (!isDead)
         {
             yield return new WaitForSeconds(Random.Range(0.5f, 1.1f));
-            GameObject dustObj = Instantiate(dust, transform.position + new Vector3(Random.Range(-0.05f, 0.05f), Random.Range(-0.025f, 0.025f), 0), Quaternion.identity) as GameObject;
+            GameObject dustObj = Instantiate(dust, transform.position + new Vector3(Random.Range(-0.05f, 0.05f), Random.Range(-0.025f, 0.025f), 0), Quaternion.identity);
         }
     }
 
@@ -98,7 +98,7 @@ public class Caterpillar : Enemy
                     mod = Random.Range((-mod - 5), (-mod + 5));
                     Vector3 spawnPoint = transform.position - new Vector3(0f, 0.05f, 0f);
                     sounds[1].Play();
-                    GameObject newBullet = Instantiate(yellowBullet, spawnPoint - new Vector3(Random.Range(-0.01f, 0.01f), Random.Range(-0.01f, 0.01f), 0), Quaternion.Euler(0f, 0f, mod)) as GameObject;
+                    GameObject newBullet = Instantiate(yellowBullet, spawnPoint - new Vector3(Random.Range(-0.01f, 0.01f), Random.Range(-0.01f, 0.01f), 0), Quaternion.Euler(0f, 0f, mod));
                     // Bullets draw above this segment.
                     newBullet.GetComponent<SpriteRenderer>().sortingOrder = sr.sortingOrder + 1;
                     newBullet.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);

@@ -77,7 +77,7 @@ public class Cydrill : Enemy {
         while (isDead == false) {
             // A trail piece every 0.01 seconds, which in practice means about one per frame.
             yield return new WaitForSeconds(0.01f);
-            GameObject spawnAfterSpread = (GameObject) Instantiate(afterSpread, transform.position - new Vector3(UnityEngine.Random.Range(-0.015f, 0.015f), UnityEngine.Random.Range(-0.015f, 0.015f), 0f), Quaternion.identity);
+            GameObject spawnAfterSpread = Instantiate(afterSpread, transform.position - new Vector3(UnityEngine.Random.Range(-0.015f, 0.015f), UnityEngine.Random.Range(-0.015f, 0.015f), 0f), Quaternion.identity);
             spawnAfterSpread.GetComponent<AfterSpread>().Init(afterSpreadColor);
         }
     }

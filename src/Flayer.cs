@@ -68,27 +68,27 @@ public class Flayer : Enemy {
             for (int i = 0; i < 5; i++) {
                 // Each offset sits at the matching side of the body, and the string tells the
                 // spore which way to travel.
-                GameObject spawnSporeR = (GameObject)Instantiate(spore, transform.position + new Vector3(0.075f, 0.05f, 0f), Quaternion.identity);
+                GameObject spawnSporeR = Instantiate(spore, transform.position + new Vector3(0.075f, 0.05f, 0f), Quaternion.identity);
                 spawnSporeR.SendMessage("Init", "r");
                 yield return new WaitForSeconds(0.15f);
 
-                GameObject spawnSporeUL = (GameObject)Instantiate(spore, transform.position + new Vector3(-0.07f, 0.055f, 0f), Quaternion.identity);
+                GameObject spawnSporeUL = Instantiate(spore, transform.position + new Vector3(-0.07f, 0.055f, 0f), Quaternion.identity);
                 spawnSporeUL.SendMessage("Init", "ul");
                 yield return new WaitForSeconds(0.15f);
 
-                GameObject spawnSporeUR = (GameObject)Instantiate(spore, transform.position + new Vector3(0.07f, 0.055f, 0f), Quaternion.identity);
+                GameObject spawnSporeUR = Instantiate(spore, transform.position + new Vector3(0.07f, 0.055f, 0f), Quaternion.identity);
                 spawnSporeUR.SendMessage("Init", "ur");
                 yield return new WaitForSeconds(0.15f);
 
-                GameObject spawnSporeL = (GameObject)Instantiate(spore, transform.position + new Vector3(-0.075f, 0.05f, 0f), Quaternion.identity);
+                GameObject spawnSporeL = Instantiate(spore, transform.position + new Vector3(-0.075f, 0.05f, 0f), Quaternion.identity);
                 spawnSporeL.SendMessage("Init", "l");
                 yield return new WaitForSeconds(0.15f);
 
-                GameObject spawnSporeUUL = (GameObject)Instantiate(spore, transform.position + new Vector3(-0.025f, 0.06f, 0f), Quaternion.identity);
+                GameObject spawnSporeUUL = Instantiate(spore, transform.position + new Vector3(-0.025f, 0.06f, 0f), Quaternion.identity);
                 spawnSporeUUL.SendMessage("Init", "uul");
                 yield return new WaitForSeconds(0.15f);
 
-                GameObject spawnSporeUUR = (GameObject)Instantiate(spore, transform.position + new Vector3(0.025f, 0.06f, 0f), Quaternion.identity);
+                GameObject spawnSporeUUR = Instantiate(spore, transform.position + new Vector3(0.025f, 0.06f, 0f), Quaternion.identity);
                 // There is no wait after this spore, so it and the next pass's first spore are
                 // released in the same frame.
                 spawnSporeUUR.SendMessage("Init", "uur");
