@@ -52,7 +52,7 @@ public class Caterpillar : Enemy
         while (!isDead)
         {
             yield return new WaitForSeconds(Random.Range(0.5f, 1.1f));
-            GameObject dustObj = Instantiate(dust, transform.position + new Vector3(Random.Range(-0.05f, 0.05f), Random.Range(-0.025f, 0.025f), 0), Quaternion.identity);
+            Instantiate(dust, transform.position + new Vector3(Random.Range(-0.05f, 0.05f), Random.Range(-0.025f, 0.025f), 0), Quaternion.identity);
         }
     }
 

@@ -71,8 +71,8 @@ public class Cyclops3 : Enemy {
             // One random angle is used for both spreads, e.g. mod 20 gives shots at +20 and -20
             // degrees, mirrored about the vertical.
             float mod = UnityEngine.Random.Range(10f, 30f);
-            GameObject spawnSpread = Instantiate(spread, transform.position, Quaternion.Euler(0f, 0f, mod));
-            GameObject spawnSpreadReverse = Instantiate(spread, transform.position, Quaternion.Euler(0f, 0f, -mod));
+            Instantiate(spread, transform.position, Quaternion.Euler(0f, 0f, mod));
+            Instantiate(spread, transform.position, Quaternion.Euler(0f, 0f, -mod));
 
         }
     }

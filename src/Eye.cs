@@ -113,7 +113,7 @@ public class Eye : Enemy {
 
     private IEnumerator AttackPlayer() {
         while (isDead == false) {
-            GameObject spawnSpread = Instantiate(spread, transform.position, Quaternion.identity);
+            Instantiate(spread, transform.position, Quaternion.identity);
             yield return new WaitForSeconds(UnityEngine.Random.Range(1.5f, 2.5f));
         }
     }

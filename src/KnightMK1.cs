@@ -196,7 +196,7 @@ public class KnightMK1 : Enemy {
 						angle = angle + 15f;
 					}
 					angle = Random.Range(-angle-25, -angle+25);
-					GameObject manyBullets = Instantiate(yellowBullet, mainTurret.position - new Vector3(Random.Range(-0.015f, 0.015f), Random.Range(-0.015f, 0.015f), 0), Quaternion.Euler(0, 0, angle));
+					Instantiate(yellowBullet, mainTurret.position - new Vector3(Random.Range(-0.015f, 0.015f), Random.Range(-0.015f, 0.015f), 0), Quaternion.Euler(0, 0, angle));
 					yield return new WaitForSeconds(0.1f);
 				} else {
 					// If the player is missing this iteration is used to look it up again; no
@@ -227,8 +227,8 @@ public class KnightMK1 : Enemy {
 		if (TurretRight == null && TurretLeft == null) {
 			for (int j=0; j<6;j++) {
 				for (float i=75; i>0; i-=(360/24f)) {
-					GameObject manyBullets = Instantiate(yellowBullet, mainTurret.position - new Vector3(Random.Range(-0.015f, 0.015f), Random.Range(-0.015f, 0.015f), 0), Quaternion.Euler(0, 0, -90 + i));
-					GameObject manyBullets2 = Instantiate(yellowBullet, mainTurret.position - new Vector3(Random.Range(-0.015f, 0.015f), Random.Range(-0.015f, 0.015f), 0), Quaternion.Euler(0, 0, -90 - i));
+					Instantiate(yellowBullet, mainTurret.position - new Vector3(Random.Range(-0.015f, 0.015f), Random.Range(-0.015f, 0.015f), 0), Quaternion.Euler(0, 0, -90 + i));
+					Instantiate(yellowBullet, mainTurret.position - new Vector3(Random.Range(-0.015f, 0.015f), Random.Range(-0.015f, 0.015f), 0), Quaternion.Euler(0, 0, -90 - i));
 					yield return new WaitForSeconds(0.2f);
 				}
 			}
