@@ -15,7 +15,7 @@ public class SolarFlare : MonoBehaviour
     {
         rb = GetComponent<Rigidbody2D>();
         // Velocity is set directly rather than added as force, so mass does not change the speed.
-        rb.velocity = -transform.up * this.force;
+        rb.velocity = -transform.up * force;
         StartCoroutine("SolarFlareDeath");
     }
 

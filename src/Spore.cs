@@ -26,7 +26,7 @@ public class Spore : Enemy
     private void Start()
     {
         rb = GetComponent<Rigidbody2D>();
-        Instantiate(this.pollenPuff, transform.position, Quaternion.identity);
+        Instantiate(pollenPuff, transform.position, Quaternion.identity);
         StartCoroutine("PollenTrail");
         StartCoroutine("SporeDeath");
     }
@@ -43,7 +43,7 @@ public class Spore : Enemy
     {
         // A slow sideways sway; at Time.time/4 with a factor of 2 the full cosine period is about
         // 12.6 seconds.
-        transform.Translate(this.cosineSpeed * Mathf.Cos(this.cosineRange * (Time.time / 4)), 0, 0);
+        transform.Translate(cosineSpeed * Mathf.Cos(cosineRange * (Time.time / 4)), 0, 0);
     }
 
     public void Init(string direction)
