@@ -49,8 +49,8 @@ public class Tracer : MonoBehaviour
         {
             yield return new WaitForSeconds(0.05f);
             // Jitter of up to 0.01 on each axis keeps consecutive decals from stacking exactly.
-            GameObject obj = Instantiate(afterSpread, transform.position - new Vector3(Random.Range(-0.01f, 0.01f), Random.Range(-0.01f, 0.01f), 0), Quaternion.identity) as GameObject;
-            obj.GetComponent<AfterSpread>().Init(afterSpreadColor);
+            GameObject afterSpreadObj = Instantiate(afterSpread, transform.position - new Vector3(Random.Range(-0.01f, 0.01f), Random.Range(-0.01f, 0.01f), 0), Quaternion.identity);
+            afterSpreadObj.GetComponent<AfterSpread>().Init(afterSpreadColor);
         }
     }
 
