@@ -136,7 +136,7 @@ public class SquidMed : Enemy {
     while (!isDead && !IsEyesArrayEmpty() && !isShooting) {
       GameObject spreadParent = Instantiate (circleSpreadParent, transform.position, Quaternion.identity);
       spreadParent.SendMessage ("Init", 0.175f);
-      for (int a = 0; a < 8; a++) {
+      for (int a = 0; a < NUMBER_OF_EYES; a++) {
         // A destroyed eye still gets a placeholder child, so the spread parent always has eight
         // children.
         if (eyes[a] != null) {
