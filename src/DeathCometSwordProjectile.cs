@@ -8,9 +8,9 @@ using UnityEngine;
 /// </summary>
 public class DeathCometSwordProjectile : MonoBehaviour
 {
-    new Rigidbody2D rb;
+    Rigidbody2D rb;
     Player player;
-    new UbhShotCtrl swordBulletTrail;
+    UbhShotCtrl swordBulletTrail;
     AudioSource[] audio;
 
     /// <summary>
@@ -36,9 +36,7 @@ public class DeathCometSwordProjectile : MonoBehaviour
             // Direction is fixed at spawn; a single impulse-like force, not continuous homing.
             Vector3 movement = (player.transform.position - transform.position).normalized;
             rb.AddForce(movement * force);
-            Vector3 posP = player.transform.position;
-            posP = new Vector3(posP.x, posP.y, posP.z);
-            transform.LookAt2D(posP);
+            transform.LookAt2D(player.transform.position);
             // Centres the trail's random spread on the sword's angle in degrees, turned by 90.
             swordBulletTrail.m_shotList[0].m_shotObj.GetComponent<UbhRandomShot>().m_randomCenterAngle = transform.eulerAngles.z + 90f;
             swordBulletTrail.StartShotRoutine();
