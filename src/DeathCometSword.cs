@@ -8,7 +8,7 @@ using UnityEngine;
 public class DeathCometSword : MonoBehaviour
 {
     SpriteRenderer sr;
-    new ParticleSystem particles;
+    ParticleSystem particles;
     new AudioSource audio;
 
     DeathComet deathComet;
