@@ -180,11 +180,9 @@ public class DeathComet : Boss
 
     IEnumerator FlyToGivenPositon(Vector3 givenPosition)
     {
-        Vector3 direction = givenPosition;
-
         audio[MOVE].Play();
         for (float i = 0; i<0.25f; i += 0.01f) {
-            transform.position = BezierCurveManager.HandleStraightLineMove(transform.position, direction, i);
+            transform.position = BezierCurveManager.HandleStraightLineMove(transform.position, givenPosition, i);
             yield return new WaitForSeconds(0.01f);
         }
     }
@@ -434,7 +432,7 @@ public class DeathComet : Boss
     {
         // Fixed home positions: the head returns to MID_POSITION's coordinates and the torso to a
         // point below it.
-        Vector3 destination = new Vector3(0, 0.6f, 0);
+        Vector3 destination = MID_POSITION;
         Vector3 torsoDestination = new Vector3(0, -0.2f, 0);
         for (float i = 0; i<1f && !isDead; i += 0.02f) {
             transform.position = BezierCurveManager.HandleStraightLineMove(transform.position, destination, i);
