@@ -67,15 +67,15 @@ public class Buggo : Enemy
         GameObject previousParent = this.gameObject;
         for (int x = 0; x < numberOfSegmentsToSpawn; x++)
         {
-            BuggoSegment temp = Instantiate(buggoSegment, transform.position, Quaternion.identity).GetComponent<BuggoSegment>();
+            BuggoSegment newSegment = Instantiate(buggoSegment, transform.position, Quaternion.identity).GetComponent<BuggoSegment>();
             // Segments become siblings of this object, so parent must be that same parent for
             // GetComponentsInChildren to find them.
-            temp.gameObject.transform.parent = this.gameObject.transform.parent;
+            newSegment.gameObject.transform.parent = this.gameObject.transform.parent;
             // Each segment follows the one before it, the first following the head.
-            temp.parent = previousParent;
-            temp.buggo = this;
-            temp.centerPoint = attackPointObj;
-            previousParent = temp.gameObject;
+            newSegment.parent = previousParent;
+            newSegment.buggo = this;
+            newSegment.centerPoint = attackPointObj;
+            previousParent = newSegment.gameObject;
         }
 
         segments = parent.GetComponentsInChildren<BuggoSegment>().ToList();
@@ -176,7 +176,7 @@ public class Buggo : Enemy
 
                 // The curve parameter stops at 0.9, so the end of each curve is never reached and
                 // the next starts from wherever the bug is.
-                for (float hasReachedEndOfCurve = 0; hasReachedEndOfCurve <= 0.9f && !isDead;)
+                for (float curveProgress = 0; curveProgress <= 0.9f && !isDead;)
                 {
                     while (GameIsPaused())
                         yield return null;
@@ -186,13 +186,13 @@ public class Buggo : Enemy
                     float speedFactor = movementSpeed / 10f;
                     float targetStepSize = movementSpeed / 60f;
                     Vector3 previousPosition = transform.position;
-                    Vector3 destination = BezierCurveManager.HandleBezierCurveMovement(origin, paths[0], paths[1], paths[2], hasReachedEndOfCurve);
+                    Vector3 destination = BezierCurveManager.HandleBezierCurveMovement(origin, paths[0], paths[1], paths[2], curveProgress);
 
                     transform.LookAt2D(destination);
                     transform.position = destination;
 
                     speedFactor *= Vector3.Magnitude(transform.position - previousPosition) < targetStepSize ? 1.1f : 0.9f;
-                    hasReachedEndOfCurve += speedFactor * Time.deltaTime;
+                    curveProgress += speedFactor * Time.deltaTime;
 
                     yield return null;
                 }
