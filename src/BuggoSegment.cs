@@ -50,9 +50,9 @@ public class BuggoSegment : Enemy {
         sr.enabled = true;
         // Aims the center shot's lock-on at the center point, so the volley converges there and
         // not on its default target.
-        UbhLinearLockOnShot target = centerShot.GetComponentInChildren<UbhLinearLockOnShot>();
-        if (target && centerPoint && centerPoint.transform) {
-            target.m_targetTransform = centerPoint.transform;
+        UbhLinearLockOnShot lockOnShot = centerShot.GetComponentInChildren<UbhLinearLockOnShot>();
+        if (lockOnShot && centerPoint && centerPoint.transform) {
+            lockOnShot.m_targetTransform = centerPoint.transform;
         }
         yield return new WaitForSeconds(waitTime);
     }
