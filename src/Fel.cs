@@ -29,7 +29,7 @@ public class Fel : Boss
   private Animator animator;
   private SpriteRenderer sr;
   private CircleCollider2D circle;
-  private UnityEngine.ParticleSystem particleSystem;
+  private ParticleSystem particleSystem;
   private GameObject camera;
   private ScreenShake screenShake;
   private RippleEffect rippleEffect;
