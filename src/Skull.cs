@@ -73,9 +73,9 @@ public class Skull : Enemy
             isAttacking = true;
             animator.SetBool("isShooting", true);
 
-            UbhRandomShot ubhLinearShot = ubhShotCtrl.m_shotList[0].m_shotObj.GetComponent<UbhRandomShot>();
+            UbhRandomShot ubhRandomShot = ubhShotCtrl.m_shotList[0].m_shotObj.GetComponent<UbhRandomShot>();
             // Spread centre picked between 120 and 240 degrees.
-            ubhLinearShot.m_randomCenterAngle = Random.Range(120f, 240f);
+            ubhRandomShot.m_randomCenterAngle = Random.Range(120f, 240f);
             ubhShotCtrl.StartShotRoutine();
 
             // Polls every 0.1 s until the shot routine ends before clearing the shooting state.
