@@ -248,8 +248,7 @@ public class SquidBoss : Boss {
         movePool.Add("RaycastLasers");
         // Take with the full count keeps every move, so each set runs all five attacks once in a
         // new order.
-        var list = EnumerableExtensions.Shuffle(movePool).Take(movePool.Count);
-        movePool = list.ToList<string>();
+        movePool = movePool.Shuffle().Take(movePool.Count).ToList();
         // FadeOut is always last because it leaves and re-enters through FadeIn, which builds the
         // next moveset.
         movePool.Add("FadeOut");
@@ -753,8 +752,7 @@ public class SquidBoss : Boss {
     }
 
     IEnumerator SpawnExplosions(int numberOfExplosions) {
-        var max = numberOfExplosions;
-        for (int i = 0; i < max; i++) {
+        for (int i = 0; i < numberOfExplosions; i++) {
             // Needs a non-empty explosions array; the int range picks any index.
             var explosion = Random.Range(0, explosions.Length);
             Instantiate(explosions[explosion], 
@@ -776,7 +774,7 @@ public class SquidBoss : Boss {
         sounds[6].Play();
         camera.SendMessage("BeginBigShake", 0.01f);
 
-        theEye.gameObject.GetComponent<SpriteRenderer>().enabled = false;
+        theEye.GetComponent<SpriteRenderer>().enabled = false;
 
         //kill eyes on way out!
         if (eyes != null && eyes.Length > 0) KillEyes();
