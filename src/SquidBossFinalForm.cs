@@ -102,13 +102,13 @@ public class SquidBossFinalForm : Enemy
     IEnumerator SpawnEyes()
     {
         yield return new WaitForSeconds(0.1f);
-        this.SpawnFastEyes(closeEyes, 8, 3, 0.35f, 2, 0);
+        SpawnFastEyes(closeEyes, 8, 3, 0.35f, 2, 0);
         yield return new WaitForSeconds(0.1f);
-        this.SpawnFastEyes(medEyesTwo, 8, 3, 0.45f, 2.1f, 0);
+        SpawnFastEyes(medEyesTwo, 8, 3, 0.45f, 2.1f, 0);
         yield return new WaitForSeconds(0.1f);
-        this.SpawnFastEyes(medEyesOne, 8, 3, 0.55f, 2.3f, 0);
+        SpawnFastEyes(medEyesOne, 8, 3, 0.55f, 2.3f, 0);
         yield return new WaitForSeconds(0.1f);
-        this.SpawnFastEyes(farEyes, 8, 10, 0.65f, 2.5f, 0);
+        SpawnFastEyes(farEyes, 8, 10, 0.65f, 2.5f, 0);
     }
 
     /// <summary>
@@ -196,8 +196,7 @@ public class SquidBossFinalForm : Enemy
 
     IEnumerator SpawnExplosions(int numberOfExplosions)
     {
-        int max = numberOfExplosions;
-        for (int x = 0; x < max; x++)
+        for (int x = 0; x < numberOfExplosions; x++)
         {
             int explosion = Random.Range(0, explosions.Count);
             Instantiate(explosions[explosion], transform.position + new Vector3(Random.Range(-0.21f, 0.21f), Random.Range(-0.21f, 0.21f)), Quaternion.identity);
@@ -280,8 +279,8 @@ public class SquidBossFinalForm : Enemy
     {
         Vector3 moveVectorLeft = new Vector3(Random.Range(-1.7f, -0.9f), Random.Range(0.4f, 0.8f));
         Vector3 moveVectorRight = new Vector3(Random.Range(-0.9f, 1.7f), Random.Range(0.4f, 0.8f));
-        float distanceFromLeft = Mathf.Abs(Vector3.Distance(moveVectorLeft, this.transform.position));
-        float distanceFromRight = Mathf.Abs(Vector3.Distance(moveVectorRight, this.transform.position));
+        float distanceFromLeft = Mathf.Abs(Vector3.Distance(moveVectorLeft, transform.position));
+        float distanceFromRight = Mathf.Abs(Vector3.Distance(moveVectorRight, transform.position));
 
         if (distanceFromLeft > distanceFromRight)
             MoveSetup(moveVectorLeft);
