@@ -86,7 +86,7 @@ public class SquidBossEye : Enemy {
         // FadeIn can be called before Start has cached the renderer, so it fetches it here if
         // needed.
         if (sr == null) {
-            sr = this.GetComponent<SpriteRenderer>();
+            sr = GetComponent<SpriteRenderer>();
         }
         // Eleven steps of 0.1 alpha over about 1.1 seconds.
         for (int i = 0; i <= 10; i++) {
@@ -169,6 +169,6 @@ public class SquidBossEye : Enemy {
     private IEnumerator Die() {
         animator.SetBool("isDead", true);
         yield return new WaitForSeconds(0.417f);
-        Destroy(this.gameObject);
+        Destroy(gameObject);
     }
 }

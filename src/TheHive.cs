@@ -39,8 +39,8 @@ public class TheHive : Boss {
     public float score = 800;
 
     public TheHive() {
-        this.health = HEALTH;
-        this.isDead = false;
+        health = HEALTH;
+        isDead = false;
     }
 
     private IEnumerator Start() {

@@ -156,7 +156,7 @@ public class VakternShot : Enemy
 
         SpawnExplosion();
 
-        Destroy(this.gameObject);
+        Destroy(gameObject);
     }
 
     override public void Damage(float damage)
