@@ -121,11 +121,11 @@ public class TheQueen : Enemy {
     /// </summary>
     private List<Vector2> GetInitializedListOfVector2s(Vector2 a, Vector2 b,
         Vector2 c) {
-        List<Vector2> g = new();
-        g.Add(a);
-        g.Add(b);
-        g.Add(c);
-        return g;
+        List<Vector2> points = new();
+        points.Add(a);
+        points.Add(b);
+        points.Add(c);
+        return points;
     }
 
     /// <summary>
