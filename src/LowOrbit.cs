@@ -43,13 +43,13 @@ public class LowOrbit : MonoBehaviour {
 	/// </summary>
 	private IEnumerator Tutorial() {
 		yield return new WaitForSeconds (4.0f);
-		GameObject eyeToSpawn = Instantiate (warpDashTutorial, new Vector2 (0, 0.6f), Quaternion.identity);
+		GameObject warpDashPrompt = Instantiate (warpDashTutorial, new Vector2 (0, 0.6f), Quaternion.identity);
 		// warpDashSuccess is set only from outside through WarpDashSuccessful; if it is never
 		// called the tutorial waits forever.
 		while(!warpDashSuccess) {
 			yield return new WaitForSeconds (waveLoopTime);
 		}
-		Destroy (eyeToSpawn);
+		Destroy (warpDashPrompt);
 		yield return new WaitForSeconds (0.5f);
 			
 		GameObject spawnedEye = Instantiate(yellowEye, new Vector2 (0, 0f), Quaternion.identity);
