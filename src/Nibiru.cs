@@ -90,14 +90,14 @@ public class Nibiru : Enemy
         {
             yield return new WaitForSeconds(Random.Range(3.0f, 5.0f));
             // Integer bounds give 4 to 8 regular bugs, then 0 or 1 of the second kind.
-            float num = Random.Range(4, 9);
-            for (int i = 0; i < num; i++)
+            float bugCount = Random.Range(4, 9);
+            for (int i = 0; i < bugCount; i++)
             {
                 Vector2 bugPos = new Vector2(Random.Range(-1.5f, 1.5f), Random.Range(2.0f, 6.0f));
                 Instantiate(spaceBug1, bugPos, Quaternion.identity);
             }
-            num = Random.Range(0, 2);
-            for (int i = 0; i < num; i++)
+            bugCount = Random.Range(0, 2);
+            for (int i = 0; i < bugCount; i++)
             {
                 Vector2 bugPos = new Vector2(Random.Range(-1.5f, 1.5f), Random.Range(1.5f, 3.5f));
                 Instantiate(spaceBug2, bugPos, Quaternion.identity);

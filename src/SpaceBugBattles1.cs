@@ -71,9 +71,9 @@ public class SpaceBugBattles1 : MonoBehaviour {
 	private IEnumerator SpawnSpaceBug() {
 		while(!sceneEnd) {
 			yield return new WaitForSeconds (Random.Range (3f, 4f));
-			// Range is called with int arguments, so num is 2, 3 or 4.
-			float num = Random.Range (2, 5);
-			for (int i = 0; i < num; i++) {
+			// Range is called with int arguments, so bugCount is 2, 3 or 4.
+			float bugCount = Random.Range (2, 5);
+			for (int i = 0; i < bugCount; i++) {
 				if (sceneEnd) {
 					break;
 				}
@@ -124,8 +124,8 @@ public class SpaceBugBattles1 : MonoBehaviour {
 		Instantiate (squid, spawnLocation, Quaternion.identity);
 	}
 
-	private void SpawnDonuts(int x) {
-		for (int i = 0; i < x; i++) {
+	private void SpawnDonuts(int count) {
+		for (int i = 0; i < count; i++) {
 			Vector2 spawnLocation = new Vector2 (Random.Range (-1.2f, 1.2f), Random.Range (-0.1f, 1.0f));
 			Instantiate (donut, spawnLocation, Quaternion.identity);
 		}
