@@ -37,16 +37,16 @@ public class EndlessMode : MonoBehaviour {
 		bossManager = GetComponentInChildren<BossManager> ();
 		randomEncounterManager = GetComponentInChildren<RandomEncounterManager> ();
 
-		IsHardcoreMode ();
+		ApplyHardcoreMode ();
 
 		// The wave coroutine is chosen by name from the inspector, so it must match an IEnumerator
 		// method here such as "AllWaves".
 		StartCoroutine (startingWave);
-		// easyBossesToSpawn is read here after IsHardcoreMode, so the hardcore zero reaches the
+		// easyBossesToSpawn is read here after ApplyHardcoreMode, so the hardcore zero reaches the
 		// boss config.
 		bossManager.Config (new BossConfig (easyBossesToSpawn, medBossesToSpawn, hardBossesToSpawn));
 	}
-	private void IsHardcoreMode() {
+	private void ApplyHardcoreMode() {
 		if (ApplicationSettings.GetHardcoreEndlessMode ()) {
 			// Hardcore starts at the thirteenth entry of waves, skipping the earlier scripted
 			// waves; waves must hold at least 13 entries.
